@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class CameraShake : MonoBehaviour
+{
+
+	public Transform camTransform;
+	public float shakeDuration;
+
+	Vector3 originalPos;
+	public float shakeAmount = 0.7f;
+	public float decreaseFactor = 1.0f;
+
+	void Awake()
+	{
+		if (camTransform == null)
+		{
+			camTransform = GetComponent(typeof(Transform)) as Transform;
+		}
+	}
+
+	public void SetShake(float shakeTime, float shakeValue)
+	{
+		shakeDuration = shakeTime;
+		shakeAmount = shakeValue;
+	}
+
+	void FixedUpdate()
+	{
+		// While time remains, the camera tilts at random by at most shakeAmount degrees, counting
+		// down at decreaseFactor times game time.
+		if (shakeDuration > 0)
+		{
+			camTransform.localEulerAngles = (Vector3.zero) + Random.insideUnitSphere * shakeAmount;
+			shakeDuration -= Time.deltaTime * decreaseFactor;
+		}
+		else
+		{
+			shakeDuration = 0f;
+		}
+	}
+}
