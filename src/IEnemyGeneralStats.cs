@@ -1,0 +1,5 @@
+public interface IEnemyGeneralStats
+{
+    void GotHit(float damage);
+    void HitByCar(float impactSpeed);
+}

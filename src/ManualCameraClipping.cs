@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ManualCameraClipping : MonoBehaviour
+{
+    public float defaultClipDistance = 500;
+
+    void Update()
+    {
+        GetComponent<Camera>().farClipPlane = defaultClipDistance;
+    }
+}
