@@ -17,7 +17,7 @@ using UnityStandardAssets.Utility;
 public static class Scenes
 {
     public const int PlayerLayer = 8;
-    public static readonly Vector3 TrafficStart = new Vector3(20, 0, 20);
+    public static readonly Vector3 TrafficStart = new Vector3(0, 0, 40);
 
     static RuntimeAnimatorController robotController, roboToCarController, carToRoboController, shooterController, npcController, monkeyController, monkeyModelController;
     static GameObject stompEffect, missile, enemyBullet, leavesEffect, deathExplosion, hitEffect;
@@ -37,7 +37,7 @@ public static class Scenes
 
     static void BuildControllers()
     {
-        robotController = new RuntimeAnimatorController("Robot");
+        robotController = new RuntimeAnimatorController("Robot").Default("OnGround", 1);
         robotController.State("Idle");
         robotController.State("Death", 2f).When("Dead", AnimatorConditionMode.If);
         robotController.State("ChangeWeapon", 0.6f, false).When("ChangeWeapon", AnimatorConditionMode.If).From("Idle", "Run")
@@ -316,11 +316,12 @@ public static class Scenes
         Human("FemaleHuman", populationHumans.transform, new Vector3(-5, 0, 15));
         GameObject populationTraffic = Obj("PopulationTraffic");
         GameObject path = Obj("TrafficPath", populationTraffic.transform);
-        foreach (Vector3 point in new[] { TrafficStart, new Vector3(20, 0, 60), new Vector3(-20, 0, 60), new Vector3(-20, 0, 20) })
+        foreach (Vector3 point in new[] { new Vector3(0, 0, -40), new Vector3(15, 0, -40), new Vector3(15, 0, 40), TrafficStart })
         {
             Obj("Waypoint", path.transform, null, point.x, point.y, point.z);
         }
         GameObject trafficCar = Obj("TrafficCar", populationTraffic.transform, "TrafficCar", TrafficStart.x, 0, TrafficStart.z);
+        trafficCar.transform.rotation = Quaternion.Euler(0, 180, 0);
         trafficCar.AddComponent<Rigidbody>().isKinematic = true;
         Box(trafficCar, new Vector3(2, 1.5f, 4), new Vector3(0, 0.75f, 0));
         Box(trafficCar, new Vector3(2, 1.5f, 3), new Vector3(0, 0.75f, 3.5f), true);
@@ -335,7 +336,7 @@ public static class Scenes
         traffic.speed = 5;
         traffic.rotationSmoothing = 2;
 
-        Instantiate("ThunderMan-SuperVillian", new Vector3(0, 0, 40));
+        Instantiate("ThunderMan-SuperVillian", new Vector3(-20, 0, 30));
         Instantiate("EnemyRobot", new Vector3(50, 0, 50));
         Instantiate("PoliceCarWithEnemy", new Vector3(60, 0, 0));
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine: Animator and the animator-controller stand-in (states, transitions, behaviours, events).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -262,7 +263,7 @@ namespace UnityEngine
             var due = new List<KeyValuePair<float, string>>();
             foreach (AnimationEvent e in st.events)
             {
-                if (ends || !st.loop)
+                if (!st.loop)
                 {
                     if ((e.time > prev || (inclusive && e.time == prev)) && (ends || e.time <= time)) { due.Add(new KeyValuePair<float, string>(e.time, e.functionName)); }
                     continue;
@@ -274,8 +275,7 @@ namespace UnityEngine
                     if (at > prev || (inclusive && at == prev)) { due.Add(new KeyValuePair<float, string>(at, e.functionName)); }
                 }
             }
-            due.Sort((a, b) => a.Key.CompareTo(b.Key));
-            foreach (var e in due)
+            foreach (var e in due.OrderBy(x => x.Key).ToList())
             {
                 if (IsDestroyed || current != st) { return; }
                 Fire(e.Value);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     // Listeners on scripts are kept like Unity's persistent calls: Instantiate points them at the copies.
     [System.Serializable]
@@ -14,26 +13,10 @@ namespace UnityEngine.Events
         List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke()
         {
             foreach (UnityAction call in calls.ToArray()) { call(); }
-        }
-    }
-
-    public class UnityEvent<T0>
-    {
-        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in calls.ToArray()) { call(arg0); }
         }
     }
 }
@@ -120,10 +103,5 @@ namespace UnityEngine.UI
         ButtonClickedEvent clicked = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick { get { return clicked; } set { clicked = value; } }
-
-        public void Press()
-        {
-            if (isActiveAndEnabled && IsInteractable()) { clicked.Invoke(); }
-        }
     }
 }
