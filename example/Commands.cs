@@ -118,6 +118,7 @@ public class Commands
     // A button can be used when it is active and no CanvasGroup above it has turned it off.
     static void Click(string name)
     {
+        EngineLoop.RunFrame();
         Button button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.name == name);
         if (!button)
         {
@@ -127,7 +128,15 @@ public class Commands
         {
             throw new MissingException("button " + name + " is hidden");
         }
-        button.onClick.Invoke();
+        try
+        {
+            button.onClick.Invoke();
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e);
+        }
+        EngineLoop.RunFrame();
     }
 
     static GameObject Find(string name)
@@ -159,11 +168,11 @@ public class Commands
                 + " popups: " + string.Join(" ", tutorial.GetComponentsInChildren<Transform>().Where(t => t.parent == tutorial.transform).Select(t => t.name)));
             output.WriteLine("controls: " + string.Join(" ", references.hud.GetComponentsInChildren<Button>()
                 .Where(b => b.IsInteractable()).Select(b => b.name)));
+            output.WriteLine("player: " + references.player.name + " at " + references.player.position);
             if (references._playerControllerModified)
             {
                 GameObject weapon = references._playerControllerModified.arrWeapons.FirstOrDefault(w => w.activeSelf);
-                output.WriteLine("weapon: " + (weapon ? weapon.name : "none") + " form: " + (references.isTransformed ? "car" : "robot")
-                    + " at " + (references.isTransformed ? references.roboCar.transform : references.player).position);
+                output.WriteLine("weapon: " + (weapon ? weapon.name : "none") + " form: " + (references.isTransformed ? "car at " + references.roboCar.transform.position : "robot"));
             }
             output.WriteLine("paused: " + references.isGamePaused + " level ended: " + references.isLevelEnded);
         }

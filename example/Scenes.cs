@@ -523,8 +523,7 @@ public static class Scenes
     {
         GameObject player = Obj("Monkey", null, "Player");
         player.layer = PlayerLayer;
-        player.AddComponent<CharacterController>();
-        player.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+        player.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
         player.AddComponent<Animator>().runtimeAnimatorController = monkeyController;
         player.AddComponent<PlayerController>();
         player.AddComponent<PropsUpdateScore>();
