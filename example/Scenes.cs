@@ -127,7 +127,8 @@ public static class Scenes
         Btn("btn_Close", complete.transform, completeListener.onCloseBtnClick);
         EngineLoop.RegisterResource("uGUIMenus/LevelComplete", complete);
 
-        GameObject fail = Ui("LevelFail", null, "LevelFail");
+        GameObject fail = Ui("LevelFail", null);
+        Ui("Panel", fail.transform, "LevelFail");
         LevelFailListener failListener = fail.AddComponent<LevelFailListener>();
         Btn("btn_Home", fail.transform, failListener.onHomeBtnClick);
         Btn("btn_Retry", fail.transform, failListener.onRetryBtnClick);
@@ -150,14 +151,15 @@ public static class Scenes
 
         Menu("MainMenu", null);
         GameObject levels = Menu("LevelSelectionMenu", "LevelSelectionMenu");
-        Btn("btn_UnlockLevelAd", levels.transform, () => SingletonForScripts<RewardManager>.Instance.AdBasedUnlockLevel());
         Btn("btn_UnlockLevelCoins", levels.transform, () => SingletonForScripts<RewardManager>.Instance.CurrencyBasedUnlockLevel());
         GameObject players = Menu("PlayerSelectionMenu", "PlayerSelectionMenu");
         players.AddComponent<PlayerSelectionMenu>().selectedPlayer = 1;
         Btn("btn_UnlockPlayerAd", players.transform, () => SingletonForScripts<RewardManager>.Instance.PlayerUnlockAd());
         Btn("btn_CoinsAd", players.transform, () => SingletonForScripts<RewardManager>.Instance.CoinsRewardOnAd());
         Menu("VehicleSelectionMenu", null);
-        Ui("LockedLevelPopup", levels.transform, "LockedLevelScriptCoinVideo");
+        GameObject lockedLevel = Ui("LockedLevelPopup", null, "LockedLevelScriptCoinVideo");
+        Btn("btn_UnlockLevelAd", lockedLevel.transform, () => SingletonForScripts<RewardManager>.Instance.AdBasedUnlockLevel());
+        EngineLoop.RegisterResource("uGUIMenus/LockedLevelPopup", lockedLevel);
 
         EngineLoop.RegisterResource("ThunderMan-SuperVillian", Enemy("ThunderMan-SuperVillian", true));
         EngineLoop.RegisterResource("CarRobo", Enemy("CarRobo", false));
@@ -227,6 +229,7 @@ public static class Scenes
         Instantiate("uGUIMenus/MainMenu");
         Instantiate("uGUIMenus/LevelSelectionMenu");
         Instantiate("uGUIMenus/PlayerSelectionMenu");
+        Instantiate("uGUIMenus/LockedLevelPopup");
     }
 
     static void BuildGameplay(bool characterPlayer)
@@ -485,6 +488,7 @@ public static class Scenes
         controller.aimSpriteGreen = new Sprite("AimGreen");
         controller.weaponSprites = new[] { new Sprite("MachineGun"), new Sprite("LaserGun"), new Sprite("MisileLauncher") };
         controller.footSound = Obj("FootSound", robot.transform).AddComponent<AudioSource>();
+        controller.footSound.clip = new AudioClip("Footstep", 0.3f);
         controller.normalMoveSpeed = 6;
         controller.shootMoveSpeed = 20;
         controller.arrWeapons = new[]

@@ -235,7 +235,7 @@ namespace UnityEngine
             delta = unscaledDelta = 0f;
             fixedDelta = 0.02f;
             scale = 1f;
-            frame = 0;
+
             inFixed = false;
             hostTouches.Clear();
             Input.current = new Touch[0];
