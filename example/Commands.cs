@@ -164,8 +164,11 @@ public class Commands
             output.WriteLine("xp: " + references.txtCurrentXp.text + "/" + references.txtTargetXp.text + " fill " + Fill(references.playerXpPoints));
             output.WriteLine("points: " + references._eventHandlerHUD.preyCountText.text + " popup: " + references._pointsmanager.points_text.text);
             TutorialManager tutorial = references._tutorialManager;
-            output.WriteLine("tutorial: " + (UserPrefs.isTutorialFinished ? "finished" : "step " + tutorial.currentTutorialState)
-                + " popups: " + string.Join(" ", tutorial.GetComponentsInChildren<Transform>().Where(t => t.parent == tutorial.transform).Select(t => t.name)));
+            if (tutorial)
+            {
+                output.WriteLine("tutorial: " + (UserPrefs.isTutorialFinished ? "finished" : "step " + tutorial.currentTutorialState)
+                    + " popups: " + string.Join(" ", tutorial.GetComponentsInChildren<Transform>().Where(t => t.parent == tutorial.transform).Select(t => t.name)));
+            }
             output.WriteLine("controls: " + string.Join(" ", references.hud.GetComponentsInChildren<Button>()
                 .Where(b => b.IsInteractable()).Select(b => b.name)));
             output.WriteLine("player: " + references.player.name + " at " + references.player.position);

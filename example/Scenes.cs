@@ -70,9 +70,7 @@ public static class Scenes
         monkeyController = new RuntimeAnimatorController("Monkey");
         monkeyController.State("Locomotion").Behaviour(new DragonShift());
         monkeyController.State("Attack", 0.6f, false).When("attack", AnimatorConditionMode.Greater, 0).From("Locomotion")
-            .Behaviour(new Attack()).Event(0.3f, "AttackHit");
-        monkeyController.State("SuperAttack", 0.8f, false).When("superattack", AnimatorConditionMode.Greater, 0).From("Locomotion")
-            .Behaviour(new MonkeyAttack());
+            .Behaviour(new Attack()).Behaviour(new MonkeyAttack()).Event(0.3f, "AttackHit");
 
         monkeyModelController = new RuntimeAnimatorController("MonkeyModel");
         monkeyModelController.State("Idle").Behaviour(new Idle()).Behaviour(new IdleRobot());
@@ -359,28 +357,32 @@ public static class Scenes
         Box(silhouette, new Vector3(3, 2, 3), new Vector3(0, 1, 0), true);
         silhouette.AddComponent<SilhoutteController>();
 
-        GameObject tutorial = Ui("TutorialManager", hud.transform);
-        tutorial.AddComponent<CanvasGroup>();
-        TutorialManager tutorialManager = tutorial.AddComponent<TutorialManager>();
-        tutorialManager.Joystick = joystick.gameObject;
-        tutorialManager.ShootingJoystick = shootingJoystick;
-        tutorialManager.SwitchWeaponButton = weaponButton.gameObject;
-        tutorialManager.JumpAttackButton = jumpButton;
-        tutorialManager.TransformButton = transformButton;
-        tutorialManager.JoystickPopup = Ui("JoystickPopup", tutorial.transform);
-        tutorialManager.ShootingJoystickPopup = Ui("ShootingJoystickPopup", tutorial.transform);
-        tutorialManager.SwitchWeaponButtonPopup = Ui("SwitchWeaponButtonPopup", tutorial.transform);
-        tutorialManager.SwipePopup = Ui("SwipePopup", tutorial.transform);
-        tutorialManager.TransformPopup = Ui("TransformPopup", tutorial.transform);
-        tutorialManager.JumpAttackPopup = Ui("JumpAttackPopup", tutorial.transform);
-        tutorialManager.NotInRangePopup = Ui("NotInRangePopup", tutorial.transform);
-        tutorialManager.NotInRangePopup.SetActive(false);
-        tutorialManager.Level1Data = Inactive(Obj("Level1Data"));
-        tutorialManager.Level2Data = Inactive(Obj("Level2Data"));
-        tutorialManager.Level3Data = Inactive(Obj("Level3Data"));
-        tutorialManager.Level4Data = Inactive(Obj("Level4Data"));
-        tutorialManager.Humans = populationHumans;
-        tutorialManager.TrafficCar = populationTraffic;
+        // The tutorial drives the robot's controls; the CharacterController player has none of them.
+        if (!characterPlayer)
+        {
+            GameObject tutorial = Ui("TutorialManager", hud.transform);
+            tutorial.AddComponent<CanvasGroup>();
+            TutorialManager tutorialManager = tutorial.AddComponent<TutorialManager>();
+            tutorialManager.Joystick = joystick.gameObject;
+            tutorialManager.ShootingJoystick = shootingJoystick;
+            tutorialManager.SwitchWeaponButton = weaponButton.gameObject;
+            tutorialManager.JumpAttackButton = jumpButton;
+            tutorialManager.TransformButton = transformButton;
+            tutorialManager.JoystickPopup = Ui("JoystickPopup", tutorial.transform);
+            tutorialManager.ShootingJoystickPopup = Ui("ShootingJoystickPopup", tutorial.transform);
+            tutorialManager.SwitchWeaponButtonPopup = Ui("SwitchWeaponButtonPopup", tutorial.transform);
+            tutorialManager.SwipePopup = Ui("SwipePopup", tutorial.transform);
+            tutorialManager.TransformPopup = Ui("TransformPopup", tutorial.transform);
+            tutorialManager.JumpAttackPopup = Ui("JumpAttackPopup", tutorial.transform);
+            tutorialManager.NotInRangePopup = Ui("NotInRangePopup", tutorial.transform);
+            tutorialManager.NotInRangePopup.SetActive(false);
+            tutorialManager.Level1Data = Inactive(Obj("Level1Data"));
+            tutorialManager.Level2Data = Inactive(Obj("Level2Data"));
+            tutorialManager.Level3Data = Inactive(Obj("Level3Data"));
+            tutorialManager.Level4Data = Inactive(Obj("Level4Data"));
+            tutorialManager.Humans = populationHumans;
+            tutorialManager.TrafficCar = populationTraffic;
+        }
 
         GameObject manager = Obj("Manager", null, "Manager");
         References references = manager.AddComponent<References>();

@@ -277,4 +277,16 @@ public class RuleTests : GameTest
         Assert.Null(Find("ExploderBarrel"));
         Assert.Equal(50, Find("EnemyRobot(Clone)").GetComponent<EnemyHealthManager>().health);
     }
+
+    [Fact]
+    public void CharacterPlayerAttacksTheCarItWalksInto()
+    {
+        Play("pref isTutorialFinished True", "load CharacterGameplay", "place TrafficCar 0 0 3", "stick 0 1", "wait 0.3");
+        Assert.True(Refs._playerController.isBusy);
+        Assert.True(Variables.isAttack);
+
+        Play("stick 0 0", "wait 1");
+        Assert.True(Find("TrafficCar").GetComponent<TrafficHealthManager>().health < 100);
+        Assert.False(Refs._playerController.isBusy);
+    }
 }

@@ -4,22 +4,16 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position;
-        public Vector3 normal;
-        public float distance;
-        public int mask;
-        public bool hit;
     }
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = default(NavMeshHit);
             RaycastHit r;
             if (!Physics.Raycast(sourcePosition + Vector3.up * maxDistance, Vector3.down, out r, 2f * maxDistance)) { return false; }
-            hit = new NavMeshHit { position = r.point, normal = r.normal, distance = Vector3.Distance(r.point, sourcePosition), mask = 1, hit = true };
+            hit = new NavMeshHit { position = r.point };
             return true;
         }
     }
@@ -27,28 +21,12 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
         public bool isStopped;
         public bool updatePosition = true;
         public bool updateRotation = true;
         Vector3 target;
         bool path;
-
-        public Vector3 velocity { get; private set; }
-        public bool hasPath => path;
-        public bool pathPending => false;
-        public Vector3 destination { get { return path ? target : transform.position; } set { SetDestination(value); } }
-
-        public float remainingDistance
-        {
-            get
-            {
-                Vector3 d = target - transform.position;
-                return path ? new Vector3(d.x, 0f, d.z).magnitude : 0f;
-            }
-        }
 
         public bool isOnNavMesh
         {
@@ -74,30 +52,14 @@ namespace UnityEngine.AI
         }
 
         public void Stop() { isStopped = true; }
-        public void Resume() { isStopped = false; }
-
-        public void ResetPath()
-        {
-            path = false;
-            velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
-            return true;
-        }
 
         internal override void OnClonedFrom(Component source)
         {
             path = false;
-            velocity = Vector3.zero;
         }
 
         internal void Step(float dt)
         {
-            velocity = Vector3.zero;
             if (!path || isStopped || dt <= 0f) { return; }
             Transform me = transform;
             Vector3 pos = me.position;
@@ -108,7 +70,6 @@ namespace UnityEngine.AI
             Vector3 step = dir * Mathf.Min(speed * dt, left);
             if (updateRotation) { me.rotation = Quaternion.LookRotation(dir); }
             if (updatePosition) { me.position = pos + step; }
-            velocity = step / dt;
         }
     }
 }

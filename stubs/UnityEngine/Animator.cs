@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AnimatorConditionMode { If, IfNot, Greater, Less, Equals, NotEqual }
+    public enum AnimatorConditionMode { If, IfNot, Greater, Less, Equals }
 
     public class AnimationEvent
     {
@@ -62,7 +62,6 @@ namespace UnityEngine
         public string name;
         public float length = 1f;
         public bool loop = true;
-        public string next;
         public string[] from;
         public List<AnimatorCondition> conditions = new List<AnimatorCondition>();
         public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
@@ -77,12 +76,6 @@ namespace UnityEngine
         public AnimatorState From(params string[] states)
         {
             from = states;
-            return this;
-        }
-
-        public AnimatorState Then(string nextState)
-        {
-            next = nextState;
             return this;
         }
 
@@ -101,30 +94,17 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string name;
-        internal float time;
-        public float length { get; internal set; }
-        public bool loop { get; internal set; }
-        public float normalizedTime => length > 0f ? time / length : 1f;
-        public int shortNameHash => Animator.StringToHash(name ?? "");
-        public int nameHash => fullPathHash;
-        public int fullPathHash => Animator.StringToHash("Base Layer." + name);
-
-        public bool IsName(string n) => name != null && (n == name || n == "Base Layer." + name);
     }
 
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public bool applyRootMotion;
         RuntimeAnimatorController controller;
         Dictionary<string, float> values = new Dictionary<string, float>();
         HashSet<string> triggers = new HashSet<string>();
         AnimatorState current;
         float time;
         bool fresh;
-        string pending;
-        float pendingTime;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -135,20 +115,8 @@ namespace UnityEngine
                 {
                     controller = value;
                     current = null;
-                    pending = null;
                 }
             }
-        }
-
-        public static int StringToHash(string name)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (char ch in name)
-            {
-                crc ^= (byte)ch;
-                for (int k = 0; k < 8; k++) { crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1; }
-            }
-            return (int)~crc;
         }
 
         public void SetBool(string name, bool value) { values[name] = value ? 1f : 0f; }
@@ -156,7 +124,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { values[name] = value; }
         public float GetFloat(string name) { return Get(name); }
         public void SetInteger(string name, int value) { values[name] = value; }
-        public int GetInteger(string name) { return (int)Get(name); }
 
         public void SetTrigger(string name)
         {
@@ -164,34 +131,17 @@ namespace UnityEngine
             values[name] = 1f;
         }
 
-        public void ResetTrigger(string name) { values[name] = 0f; }
-
         float Get(string name)
         {
             float v;
             return values.TryGetValue(name, out v) || (controller != null && controller.defaults.TryGetValue(name, out v)) ? v : 0f;
         }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-            pending = stateName;
-            pendingTime = normalizedTime;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimatorState s = current ?? (runtimeAnimatorController != null ? runtimeAnimatorController.Find(runtimeAnimatorController.defaultState) : null);
-            return Info(s, current != null ? time : 0f);
-        }
-
-        static AnimatorStateInfo Info(AnimatorState s, float t) => s == null ? default(AnimatorStateInfo) : new AnimatorStateInfo { name = s.name, time = t, length = s.length, loop = s.loop };
-
         internal override void OnClonedFrom(Component source)
         {
             values = new Dictionary<string, float>();
             triggers = new HashSet<string>();
             current = null;
-            pending = null;
             time = 0f;
         }
 
@@ -214,25 +164,17 @@ namespace UnityEngine
             AnimatorState old = current;
             if (old != null)
             {
-                foreach (StateMachineBehaviour b in old.behaviours.ToArray()) { EngineSystems.Guard(this, () => b.OnStateExit(this, Info(old, time), 0), b.GetType().Name + ".OnStateExit"); }
+                foreach (StateMachineBehaviour b in old.behaviours.ToArray()) { EngineSystems.Guard(this, () => b.OnStateExit(this, default(AnimatorStateInfo), 0), b.GetType().Name + ".OnStateExit"); }
             }
             current = s;
             time = startTime;
             fresh = true;
-            foreach (StateMachineBehaviour b in s.behaviours.ToArray()) { EngineSystems.Guard(this, () => b.OnStateEnter(this, Info(s, time), 0), b.GetType().Name + ".OnStateEnter"); }
+            foreach (StateMachineBehaviour b in s.behaviours.ToArray()) { EngineSystems.Guard(this, () => b.OnStateEnter(this, default(AnimatorStateInfo), 0), b.GetType().Name + ".OnStateEnter"); }
         }
 
         internal void Step(float dt)
         {
             RuntimeAnimatorController ctl = runtimeAnimatorController;
-            if (pending != null)
-            {
-                string want = pending;
-                AnimatorState p = ctl.Find(want);
-                pending = null;
-                if (p != null) { Enter(p, pendingTime * p.length); }
-                else { Debug.LogWarning("Animator.Play: state could not be found: " + want); }
-            }
             if (current == null)
             {
                 AnimatorState d = ctl.Find(ctl.defaultState);
@@ -257,7 +199,7 @@ namespace UnityEngine
             bool inclusive = fresh;
             fresh = false;
             time += dt;
-            foreach (StateMachineBehaviour b in st.behaviours.ToArray()) { EngineSystems.Guard(this, () => b.OnStateUpdate(this, Info(st, time), 0), b.GetType().Name + ".OnStateUpdate"); }
+            foreach (StateMachineBehaviour b in st.behaviours.ToArray()) { EngineSystems.Guard(this, () => b.OnStateUpdate(this, default(AnimatorStateInfo), 0), b.GetType().Name + ".OnStateUpdate"); }
             if (current != st) { return; }
             bool ends = !st.loop && time >= st.length;
             var due = new List<KeyValuePair<float, string>>();
@@ -282,7 +224,7 @@ namespace UnityEngine
             }
             if (ends && current == st && !IsDestroyed)
             {
-                AnimatorState n = ctl.Find(st.next ?? ctl.defaultState) ?? ctl.Find(ctl.defaultState);
+                AnimatorState n = ctl.Find(ctl.defaultState);
                 if (n != null && n != st) { Enter(n, 0f); }
             }
         }

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 60f;
 
-        internal static double time, unscaledTime, fixedTime, levelTime, fixedAcc;
+        internal static double time, fixedAcc;
         internal static float delta, unscaledDelta, fixedDelta = 0.02f, scale = 1f;
         internal static int frame, building;
         internal static bool inFixed, inFrame;
@@ -46,8 +46,8 @@ namespace UnityEngine
 
         public static Action<string> LogHandler = Console.WriteLine;
         public static string LoadedSceneName { get; private set; } = "";
-        public static int ScreenWidth { get; set; } = 1920;
-        public static int ScreenHeight { get; set; } = 1080;
+        public static int ScreenWidth { get; } = 1920;
+        public static int ScreenHeight { get; } = 1080;
 
         public static string PlayerPrefsPath
         {
@@ -120,7 +120,6 @@ namespace UnityEngine
                 if (g.tr.parentT == null && !g.keep) DestroyNow(g);
             }
             LoadedSceneName = name;
-            levelTime = time;
             BeginBuild();
             try
             {
@@ -178,7 +177,6 @@ namespace UnityEngine
             {
                 frame++;
                 unscaledDelta = FrameTime;
-                unscaledTime += FrameTime;
                 delta = FrameTime * scale;
                 time += delta;
                 UpdateInput();
@@ -189,7 +187,6 @@ namespace UnityEngine
                     while (fixedAcc >= fixedDelta - 1e-6)
                     {
                         fixedAcc -= fixedDelta;
-                        fixedTime += fixedDelta;
                         inFixed = true;
                         try
                         {
@@ -231,7 +228,7 @@ namespace UnityEngine
             timed.Clear();
             pendingOps.Clear();
             Resources.assets.Clear();
-            time = unscaledTime = fixedTime = levelTime = fixedAcc = 0;
+            time = fixedAcc = 0;
             delta = unscaledDelta = 0f;
             fixedDelta = 0.02f;
             scale = 1f;
@@ -240,9 +237,7 @@ namespace UnityEngine
             hostTouches.Clear();
             Input.current = new Touch[0];
             Input.keys.Clear();
-            Input.lastKeys.Clear();
             Input.hostKeys.Clear();
-            Input.axes.Clear();
             PlayerPrefs.Drop();
             LoadedSceneName = "";
             Guard(EngineSystems.Reset, "EngineSystems.Reset");
@@ -267,11 +262,8 @@ namespace UnityEngine
             else Input.hostKeys.Remove(key);
         }
 
-        public static void SetAxis(string axisName, float value) => Input.axes[axisName] = value;
-
         static void UpdateInput()
         {
-            Input.lastKeys = Input.keys;
             Input.keys = new HashSet<KeyCode>(Input.hostKeys);
             hostTouches.RemoveAll(t => t.gone);
             var list = new List<Touch>();
@@ -281,7 +273,7 @@ namespace UnityEngine
                 if (h.fresh) { ph = TouchPhase.Began; h.fresh = false; }
                 else if (h.released) { ph = TouchPhase.Ended; h.gone = true; }
                 else ph = h.pos != h.shown ? TouchPhase.Moved : TouchPhase.Stationary;
-                list.Add(new Touch { fingerId = h.id, position = h.pos, deltaPosition = h.pos - h.shown, deltaTime = unscaledDelta, tapCount = 1, phase = ph });
+                list.Add(new Touch { position = h.pos, phase = ph });
                 h.shown = h.pos;
             }
             Input.current = list.ToArray();
@@ -520,11 +512,6 @@ namespace UnityEngine
             {
                 if (v.mb == (object)mb && (name == null || v.name == name)) v.dead = true;
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            return invokes.Exists(v => !v.dead && v.mb == (object)mb && (name == null || v.name == name));
         }
 
         static void RunInvokes()

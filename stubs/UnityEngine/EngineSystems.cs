@@ -63,12 +63,10 @@ namespace UnityEngine
             visible = now;
             foreach (Renderer r in hidden)
             {
-                r.isVisible = false;
                 if (!r.IsDestroyed && r.gameObject.activeInHierarchy) { Send(r.gameObject, "OnBecameInvisible", null); }
             }
             foreach (Renderer r in shown)
             {
-                r.isVisible = true;
                 if (!r.IsDestroyed) { Send(r.gameObject, "OnBecameVisible", null); }
             }
         }

@@ -15,7 +15,6 @@ namespace UnityEngine
         string tagName = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
 
         public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components ?? new Type[0], typeof(RectTransform)) >= 0)
@@ -36,7 +35,6 @@ namespace UnityEngine
         GameObject Live() { if (IsDestroyed) throw Missing(); return this; }
 
         public Transform transform => Live().tr;
-        public GameObject gameObject => this;
         public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
         public bool activeSelf => active;
 
@@ -80,10 +78,8 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) { Debug.LogError("Can't add component '" + type.Name + "' to " + name + " because it already has a Transform."); return null; }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
-                }
+                Type need = r.m_Type0;
+                if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
             }
             var c = (Component)Create(type);
             Attach(c);
@@ -160,8 +156,6 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool found = false;
@@ -171,8 +165,6 @@ namespace UnityEngine
             }
             if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
 
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -245,9 +237,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessageUpwards(methodName, value, options);
 
         internal virtual void OnAttached() { }
         internal virtual void OnClonedFrom(Component source) { }
@@ -286,18 +275,11 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => EngineLoop.StopRoutines(this, c => c.method == methodName);
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopRoutines(this, c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => EngineLoop.StopRoutines(this, c => c == routine);
         public void StopAllCoroutines() => EngineLoop.StopRoutines(this, c => true);
 
         public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => EngineLoop.CancelInvokes(this, null);
         public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
-        public bool IsInvoking() => EngineLoop.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public abstract class StateMachineBehaviour : Object
@@ -330,7 +312,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

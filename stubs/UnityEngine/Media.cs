@@ -19,26 +19,23 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public float volume = 1f;
         public float pitch = 1f;
-        public bool playOnAwake = true;
         public float time;
-        bool playing, paused;
+        bool playing;
         List<float> shots = new List<float>();
 
-        public bool isPlaying => !paused && (playing || shots.Count > 0);
+        public bool isPlaying => playing || shots.Count > 0;
 
         public void Play()
         {
             if (!Usable()) { return; }
             time = 0f;
-            paused = false;
             playing = clip != null;
         }
 
         public void Stop()
         {
-            playing = paused = false;
+            playing = false;
             time = 0f;
             shots.Clear();
         }
@@ -49,14 +46,10 @@ namespace UnityEngine
             return isActiveAndEnabled;
         }
 
-        public void Pause() { paused = true; }
-        public void UnPause() { paused = false; }
-
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             if (clip != null && Usable())
             {
-                paused = false;
                 shots.Add(clip.length);
             }
         }
@@ -64,13 +57,12 @@ namespace UnityEngine
         internal override void OnClonedFrom(Component source)
         {
             shots = new List<float>();
-            playing = paused = false;
+            playing = false;
             time = 0f;
         }
 
         internal void Step(float dt)
         {
-            if (paused) { return; }
             dt *= Mathf.Abs(pitch);
             for (int i = shots.Count - 1; i >= 0; i--)
             {
@@ -102,11 +94,9 @@ namespace UnityEngine
         public float duration = 1f;
         public float collisionRange = 100f;
         public float time;
-        bool playing, paused;
+        bool playing;
 
-        public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing;
+        public bool isPlaying => playing;
 
         public void Play(bool withChildren = true)
         {
@@ -114,7 +104,6 @@ namespace UnityEngine
             {
                 if (!p.playing) { p.time = 0f; }
                 p.playing = true;
-                p.paused = false;
             }
         }
 
@@ -122,25 +111,16 @@ namespace UnityEngine
         {
             foreach (ParticleSystem p in Family(withChildren))
             {
-                p.playing = p.paused = false;
+                p.playing = false;
                 p.time = 0f;
             }
-        }
-
-        public void Pause(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Family(withChildren)) { p.paused = p.playing; }
-        }
-
-        public void Clear(bool withChildren = true)
-        {
         }
 
         IEnumerable<ParticleSystem> Family(bool withChildren) => withChildren ? (IEnumerable<ParticleSystem>)GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 
         internal override void OnClonedFrom(Component source)
         {
-            playing = paused = false;
+            playing = false;
             time = 0f;
         }
 
@@ -166,8 +146,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(string name) { this.name = name; }
-
-        public Material(Material source) { name = source.name; }
     }
 
     public class Sprite : Object
@@ -181,24 +159,14 @@ namespace UnityEngine
         Material[] mats = new Material[1];
         public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
 
-        public bool enabled { get { return on; } set { on = value; } }
-        public bool isVisible { get; internal set; }
+        public bool enabled { get { return on; } }
         public Bounds bounds => Bounds.FromLocalBox(transform, localBounds.center, localBounds.size);
 
-        public Material material
-        {
-            get { return mats.Length > 0 ? mats[0] : null; }
-            set { if (mats.Length == 0) { mats = new Material[1]; } mats[0] = value; }
-        }
-
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = value == null ? new Material[0] : (Material[])value.Clone(); } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 
         internal override void OnClonedFrom(Component source)
         {
             mats = (Material[])mats.Clone();
-            isVisible = false;
         }
     }
 
@@ -213,7 +181,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
 
         public static Camera main

@@ -38,7 +38,6 @@ namespace UnityEngine
         internal MissingReferenceException Missing() => new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
 
         public static void Destroy(Object obj, float t = 0f) { if (obj is not null) EngineLoop.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -49,19 +48,12 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() { foreach (T c in EngineLoop.ActiveComponents<T>()) return c; return default; }
-        public static Object FindObjectOfType(Type type) { foreach (Component c in EngineLoop.ActiveComponents<Component>()) if (type.IsInstanceOfType(c)) return c; return null; }
         public static T[] FindObjectsOfType<T>() => new List<T>(EngineLoop.ActiveComponents<T>()).ToArray();
 
         public static Object Instantiate(Object original) => Clone(original, null, false, default, default, true);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation, true);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position, rotation, true);
         public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, default, default, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, false, default, default, instantiateInWorldSpace);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, default, default, true);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation, true);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, default, default, false);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Clone(original, parent, false, default, default, instantiateInWorldSpace);
 
         static Object Clone(Object original, Transform parent, bool hasPose, Vector3 pos, Quaternion rot, bool worldSpace)
         {

@@ -17,17 +17,9 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
+        public Vector3 size { get { return extents * 2f; } }
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-        }
-
-        public bool Intersects(Bounds o) => Overlaps(this, o, 0f);
 
         public Vector3 ClosestPoint(Vector3 p)
         {
@@ -62,41 +54,18 @@ namespace UnityEngine
             }
             return new Bounds((lo + hi) * 0.5f, hi - lo);
         }
-
-        public override string ToString() => "Center: " + center + ", Extents: " + extents;
-    }
-
-    public struct Ray
-    {
-        public Vector3 origin;
-        Vector3 dir;
-
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            dir = direction.normalized;
-        }
-
-        public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return origin + dir * distance; }
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
-        public float distance;
         public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
-        public Collider thisCollider;
-        public Collider otherCollider;
     }
 
     public class Collision
@@ -106,20 +75,13 @@ namespace UnityEngine
         public Vector3 relativeVelocity;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller;
         public Collider collider;
         public Vector3 point;
-        public Vector3 normal;
-        public Vector3 moveDirection;
-        public float moveLength;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public abstract class Collider : Component
@@ -130,8 +92,6 @@ namespace UnityEngine
         public bool enabled { get { return on; } set { on = value; } }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public abstract Bounds bounds { get; }
-
-        public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
 
         internal bool Live => !IsDestroyed && on && gameObject.activeInHierarchy;
     }
@@ -175,7 +135,6 @@ namespace UnityEngine
         public float stepOffset = 0.3f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         public override Bounds bounds
         {
@@ -239,7 +198,6 @@ namespace UnityEngine
                 if (o.max.y <= fin.min.y + 0.02f) { isGrounded = true; }
             }
             if (isGrounded) { flags |= CollisionFlags.Below; }
-            collisionFlags = flags;
             float dt = Time.deltaTime;
             velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
             foreach (Collider c in hits)
@@ -247,12 +205,7 @@ namespace UnityEngine
                 if (IsDestroyed || c.IsDestroyed) { break; }
                 Bounds o = c.bounds;
                 Vector3 p = o.ClosestPoint(fin.center);
-                Vector3 n = fin.center - p;
-                var hit = new ControllerColliderHit
-                {
-                    controller = this, collider = c, point = p, normal = n.sqrMagnitude > 1e-8f ? n.normalized : Vector3.up,
-                    moveDirection = motion.normalized, moveLength = motion.magnitude
-                };
+                var hit = new ControllerColliderHit { collider = c, point = p };
                 EngineSystems.Send(gameObject, "OnControllerColliderHit", hit);
             }
             return flags;
@@ -271,9 +224,6 @@ namespace UnityEngine
         public float maxAngularVelocity = 7f;
         Vector3 accel, dv, angAccel, dw;
         internal Vector3 preStepVelocity;
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -300,7 +250,6 @@ namespace UnityEngine
         }
 
         public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
 
         internal override void OnClonedFrom(Component source) { velocity = angularVelocity = accel = dv = angAccel = dw = Vector3.zero; }
 
@@ -422,14 +371,6 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Cast(origin, direction, out hitInfo, maxDistance, layerMask, null);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Cast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, null);
-
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Cast(ray.origin, ray.direction, out hit, maxDistance, layerMask, null);
-        }
-
         internal static bool Cast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, Func<Collider, bool> skip)
         {
             hitInfo = default(RaycastHit);
@@ -442,7 +383,6 @@ namespace UnityEngine
                 if (((1 << c.gameObject.layer) & layerMask) == 0 || (skip != null && skip(c))) { continue; }
                 Bounds b = c.bounds;
                 float tmin = float.MinValue, tmax = float.MaxValue;
-                int axis = 0;
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; i++)
                 {
@@ -454,16 +394,14 @@ namespace UnityEngine
                     }
                     float t1 = (lo - o) / v, t2 = (hi - o) / v;
                     if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-                    if (t1 > tmin) { tmin = t1; axis = i; }
+                    if (t1 > tmin) { tmin = t1; }
                     tmax = Mathf.Min(tmax, t2);
                     miss = tmin > tmax;
                 }
                 if (miss || tmin < 0f || tmin > best) { continue; }
                 best = tmin;
                 found = true;
-                float s = d[axis] > 0f ? -1f : 1f;
-                Vector3 n = axis == 0 ? new Vector3(s, 0f, 0f) : axis == 1 ? new Vector3(0f, s, 0f) : new Vector3(0f, 0f, s);
-                hitInfo = new RaycastHit { point = origin + d * tmin, normal = n, distance = tmin, collider = c };
+                hitInfo = new RaycastHit { point = origin + d * tmin, collider = c };
             }
             return found;
         }
@@ -557,8 +495,7 @@ namespace UnityEngine
 
         static Collision Make(Collider self, Collider other, Vector3 point, Vector3 rel)
         {
-            Vector3 n = self.IsDestroyed || other.IsDestroyed ? Vector3.up : self.bounds.center - other.bounds.center;
-            var cp = new ContactPoint { point = point, normal = n.sqrMagnitude > 1e-8f ? n.normalized : Vector3.up, thisCollider = self, otherCollider = other };
+            var cp = new ContactPoint { point = point };
             return new Collision { collider = other, contacts = new[] { cp }, relativeVelocity = rel };
         }
     }

@@ -7,25 +7,17 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, RightShift = 303, LeftShift = 304,
-        Mouse0 = 323, Mouse1, Mouse2
+        C = 99
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -33,12 +25,7 @@ namespace UnityEngine
     {
         public static float time => (float)EngineLoop.time;
         public static float deltaTime => EngineLoop.inFixed ? EngineLoop.fixedDelta : EngineLoop.delta;
-        public static float fixedDeltaTime { get { return EngineLoop.fixedDelta; } set { EngineLoop.fixedDelta = Math.Max(0.0001f, value); } }
-        public static float fixedTime => (float)EngineLoop.fixedTime;
-        public static float unscaledTime => (float)EngineLoop.unscaledTime;
         public static float unscaledDeltaTime => EngineLoop.unscaledDelta;
-        public static float realtimeSinceStartup => (float)EngineLoop.unscaledTime;
-        public static float timeSinceLevelLoad => (float)(EngineLoop.time - EngineLoop.levelTime);
         public static int frameCount => EngineLoop.frame;
         public static float timeScale { get { return EngineLoop.scale; } set { EngineLoop.scale = Math.Max(0f, value); } }
     }
@@ -52,11 +39,9 @@ namespace UnityEngine
     public static class Input
     {
         internal static Touch[] current = new Touch[0];
-        internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>(), hostKeys = new HashSet<KeyCode>();
-        internal static Dictionary<string, float> axes = new Dictionary<string, float>();
+        internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), hostKeys = new HashSet<KeyCode>();
 
         public static int touchCount => current.Length;
-        public static Touch[] touches => (Touch[])current.Clone();
 
         public static Touch GetTouch(int index)
         {
@@ -65,9 +50,6 @@ namespace UnityEngine
         }
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && lastKeys.Contains(key);
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
     }
 
     public static class SystemInfo
@@ -94,12 +76,9 @@ namespace UnityEngine
         static void Write(string prefix, object message) => EngineLoop.LogHandler?.Invoke(prefix + (message == null ? "Null" : message.ToString()));
 
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
-        public static void LogException(Exception exception) => Write("Error: ", exception);
     }
 
     public static class PlayerPrefs
@@ -159,14 +138,9 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) { Data[key] = value; }
-        public static void SetFloat(string key, float value) { Data[key] = value; }
         public static void SetString(string key, string value) { Data[key] = value ?? ""; }
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { Data.Remove(key); }
-        public static void DeleteAll() { Data.Clear(); }
 
         public static void Save()
         {
@@ -188,17 +162,12 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
         public static Object Load(string path) => assets.TryGetValue(path, out Object o) && o ? o : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
-        public static Object Load(string path, Type systemTypeInstance) { Object o = Load(path); return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null; }
     }
 
     public static class Application
     {
-        public static bool isPlaying => true;
-        public static string loadedLevelName => EngineLoop.LoadedSceneName;
         public static void LoadLevel(string name) => EngineLoop.RequestLoad(name);
         public static AsyncOperation LoadLevelAsync(string name) => EngineLoop.RequestLoad(name);
-        public static void Quit() => Debug.Log("Application.Quit called.");
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
@@ -206,8 +175,7 @@ namespace UnityEngine
 
     public class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -219,9 +187,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 }

@@ -27,12 +27,8 @@ namespace UnityEngine.UI
 
     public class Graphic : Behaviour
     {
-        public Color color = Color.white;
-        public bool raycastTarget = true;
         float shown = 1f, from, to, span, elapsed;
         bool fading, unscaled;
-
-        public float alpha => shown;
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
@@ -102,6 +98,6 @@ namespace UnityEngine.UI
 
         ButtonClickedEvent clicked = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return clicked; } set { clicked = value; } }
+        public ButtonClickedEvent onClick { get { return clicked; } }
     }
 }
