@@ -17,6 +17,8 @@ using UnityStandardAssets.Utility;
 public static class Scenes
 {
     public const int PlayerLayer = 8;
+    const int IgnoreRaycastLayer = 2;
+    const int ShootableLayers = ~((1 << PlayerLayer) | (1 << IgnoreRaycastLayer));
     public static readonly Vector3 TrafficStart = new Vector3(0, 0, 40);
 
     static RuntimeAnimatorController robotController, roboToCarController, carToRoboController, shooterController, npcController, monkeyController, monkeyModelController;
@@ -107,6 +109,7 @@ public static class Scenes
         Asset(missile);
 
         enemyBullet = new GameObject("EnemyBullet");
+        enemyBullet.layer = IgnoreRaycastLayer;
         enemyBullet.AddComponent<Rigidbody>().isKinematic = true;
         Box(enemyBullet, new Vector3(0.2f, 0.2f, 0.4f), Vector3.zero, true);
         enemyBullet.AddComponent<EnemyBullet>();
@@ -289,6 +292,7 @@ public static class Scenes
 
         GameObject player = characterPlayer ? BuildCharacterPlayer() : BuildRobot(camera);
         follow.target = Obj("CameraTarget", player.transform, null, 0, 1.5f, 0).transform;
+        camera.transform.LookAt(follow.target);
 
         GameObject car = Obj("PoliceCar", null, "Player");
         car.layer = PlayerLayer;
@@ -481,10 +485,10 @@ public static class Scenes
         controller.tranformationChar.SetActive(false);
         controller.rotationalBone = Obj("Spine", robot.transform, null, 0, 1.2f, 0).transform;
         controller.shootingCamPivot = Obj("ShootingCamPivot", robot.transform, null, 0, 1.5f, 0).transform;
-        controller.shootingCam = Obj("ShootingCam", controller.shootingCamPivot, null, 0.6f, 0.3f, -3).transform;
+        controller.shootingCam = Obj("ShootingCam", controller.shootingCamPivot, null, 0, 0.3f, -3).transform;
         controller.normalCam = Obj("NormalCam", robot.transform, null, 0.6f, 0, 0).transform;
         controller.camSmoothingCurve = AnimationCurve.Linear(0, 0, 1, 1);
-        controller.aimLayerMask = ~(1 << PlayerLayer);
+        controller.aimLayerMask = ShootableLayers;
         controller.stompEffect = stompEffect;
         controller.aimSpriteRed = new Sprite("AimRed");
         controller.aimSpriteGreen = new Sprite("AimGreen");
@@ -517,7 +521,7 @@ public static class Scenes
         stats.weaponFireRate = fireRate;
         stats.weaponFireRateSound = fireRate;
         stats.weaponRange = 100;
-        stats.weaponLayerMask = ~(1 << PlayerLayer);
+        stats.weaponLayerMask = ShootableLayers;
         stats.weaponSound = new AudioClip(name + "Sound", fireRate);
         stats.weaponBulletSpeed = 20;
         stats.weaponBulletLifeTime = 5;
