@@ -152,14 +152,15 @@ public static class Scenes
 
         Menu("MainMenu", null);
         GameObject levels = Menu("LevelSelectionMenu", "LevelSelectionMenu");
-        Btn("btn_UnlockLevelCoins", levels.transform, () => SingletonForScripts<RewardManager>.Instance.CurrencyBasedUnlockLevel());
+        Btn("btn_UnlockLevelCoins", levels.transform, () => SingeltonBase<MenuManager>.Instance.UnlockLevelWithCoins());
         GameObject players = Menu("PlayerSelectionMenu", "PlayerSelectionMenu");
-        players.AddComponent<PlayerSelectionMenu>().selectedPlayer = 1;
-        Btn("btn_UnlockPlayerAd", players.transform, () => SingletonForScripts<RewardManager>.Instance.PlayerUnlockAd());
-        Btn("btn_CoinsAd", players.transform, () => SingletonForScripts<RewardManager>.Instance.CoinsRewardOnAd());
+        PlayerSelectionMenu playerMenu = players.AddComponent<PlayerSelectionMenu>();
+        playerMenu.selectedPlayer = 1;
+        Btn("btn_UnlockPlayerAd", players.transform, playerMenu.UnlockPlayerWithAd);
+        Btn("btn_CoinsAd", players.transform, playerMenu.CoinsWithAd);
         Menu("VehicleSelectionMenu", null);
         GameObject lockedLevel = Ui("LockedLevelPopup", null, "LockedLevelScriptCoinVideo");
-        Btn("btn_UnlockLevelAd", lockedLevel.transform, () => SingletonForScripts<RewardManager>.Instance.AdBasedUnlockLevel());
+        Btn("btn_UnlockLevelAd", lockedLevel.transform, () => SingeltonBase<MenuManager>.Instance.UnlockLevelWithAd());
         EngineLoop.RegisterResource("uGUIMenus/LockedLevelPopup", lockedLevel);
 
         EngineLoop.RegisterResource("ThunderMan-SuperVillian", Enemy("ThunderMan-SuperVillian", true));
@@ -272,8 +273,8 @@ public static class Scenes
         carGroup.interactable = false;
         carGroup.blocksRaycasts = false;
         GameObject carToRobotButton = TouchButton("TransToRobo", carControls.transform);
-        Btn("pause", hud.transform, () => UnityEngine.Object.Instantiate(Resources.Load("uGUIMenus/PausePanel"), hud.transform));
-        Btn("quit", hud.transform, () => UnityEngine.Object.Instantiate(Resources.Load("uGUIMenus/QuitPopup"), hud.transform));
+        Btn("pause", hud.transform, hudEvents.OnPauseClick);
+        Btn("quit", hud.transform, hudEvents.OnQuitClick);
 
         GameObject subMenu = Obj("SubMenuManager");
         subMenu.AddComponent<SubMenuManager>().background = Ui("Background", subMenu.transform);

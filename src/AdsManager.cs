@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 public class AdsManager : SingeltonBase<AdsManager>
@@ -17,6 +18,15 @@ public class AdsManager : SingeltonBase<AdsManager>
         else
         {
             Debug.Log("AdsManager: no ad ready, level-end ad skipped");
+        }
+    }
+
+    // The reward is given only when the ad network reports the rewarded ad watched.
+    public void ShowRewardedAd(Action onWatched)
+    {
+        if (AdNetwork.IsRewardedAdReady())
+        {
+            AdNetwork.ShowRewardedAd(onWatched);
         }
     }
 }

@@ -20,6 +20,16 @@ public class EventHandlerHUD : MonoBehaviour
         }
     }
 
+    public void OnPauseClick()
+    {
+        Instantiate(Resources.Load("uGUIMenus/PausePanel"), transform);
+    }
+
+    public void OnQuitClick()
+    {
+        Instantiate(Resources.Load("uGUIMenus/QuitPopup"), transform);
+    }
+
     public void setPreyCount()
     {
         preyCountText.text = Variables.points + "/" + Constants.LevelTargetPoints[UserPrefs.currentLevel];

@@ -3,7 +3,7 @@ using UnityEngine.AI;
 
 /// <summary>
 /// Starts the level: clears the level flags, hands the scene's player to References and puts it at the
-/// current level's start point.
+/// current level's start point, and sets the game state to GAMEPLAY.
 /// </summary>
 public class LevelConfigurationManager : SingletonForScripts<LevelConfigurationManager>
 {
@@ -22,6 +22,7 @@ public class LevelConfigurationManager : SingletonForScripts<LevelConfigurationM
         references._npcDetectionManager = player.GetComponent<NPCDetectionManager>();
 
         FindObjectOfType<PlayerAndLevelsPositionListener>().SetStart();
+        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.GAMEPLAY);
     }
 
     // A random point of the ground within distance of origin.

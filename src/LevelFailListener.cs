@@ -92,12 +92,12 @@ public class LevelFailListener : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Level+1 &gt; 24 means the index is already past the last level, 23. There, skipping is
+	/// Level+1 &gt;= 24 means the index is the last level, 23. There, skipping is
 	/// offered only if the next episode exists and is still locked; otherwise play returns to the
 	/// menu.
 	/// </summary>
 	private void ShowSkipMenu(){
-		if(UserPrefs.currentLevel+1 > 24){
+		if(UserPrefs.currentLevel+1 >= 24){
 			if(UserPrefs.currentEpisode < UserPrefs.unlockLevelsArrays.Length){
                 if (!UserPrefs.episodeUnlockArray[UserPrefs.currentEpisode]) {
                     SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LEVELSKIP);
@@ -135,7 +135,7 @@ public class LevelFailListener : MonoBehaviour {
 	/// LevelOfNextEp then adds one, so the new episode opens at index 1.
 	/// </summary>
 	private void NextLevel(){
-		if(UserPrefs.currentLevel+1 > 24){
+		if(UserPrefs.currentLevel+1 >= 24){
 			if (UserPrefs.currentEpisode < UserPrefs.unlockLevelsArrays.Length) {
 				UserPrefs.episodeUnlockArray[UserPrefs.currentEpisode] = true;
 				UserPrefs.currentEpisode ++;

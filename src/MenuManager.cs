@@ -32,6 +32,24 @@ public class MenuManager : SingeltonBase<MenuManager>
         }
     }
 
+    // Unlocking a level costs 200 coins; with fewer, the out-of-coins state opens instead.
+    public void UnlockLevelWithCoins()
+    {
+        if (UserPrefs.totalCoins >= 200)
+        {
+            SingletonForScripts<RewardManager>.Instance.CurrencyBasedUnlockLevel();
+        }
+        else
+        {
+            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.OUTOFCOINS);
+        }
+    }
+
+    public void UnlockLevelWithAd()
+    {
+        SingeltonBase<AdsManager>.Instance.ShowRewardedAd(SingletonForScripts<RewardManager>.Instance.AdBasedUnlockLevel);
+    }
+
     public IEnumerator LoadScene(float delay)
     {
         yield return new WaitForSeconds(delay);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The CharacterController-driven player: x and y are the movement joystick's input, moved by while not busy.
+/// The CharacterController-driven player: x and y are the movement joystick's input, moved by and turned to while not busy.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
@@ -23,7 +23,12 @@ public class PlayerController : MonoBehaviour
         y = SingletonForScripts<References>.Instance.moveMentJoyStick.position.y;
         if (!isBusy && controller.enabled)
         {
-            controller.Move(new Vector3(x, 0, y) * speed * Time.deltaTime);
+            Vector3 direction = new Vector3(x, 0, y);
+            controller.Move(direction * speed * Time.deltaTime);
+            if (direction != Vector3.zero)
+            {
+                transform.rotation = Quaternion.LookRotation(direction);
+            }
         }
     }
 }

@@ -9,4 +9,14 @@ public class PlayerSelectionMenu : MonoBehaviour
         PlayerPrefs.SetInt("PlayerUnlocked" + selectedPlayer, 1);
         PlayerPrefs.Save();
     }
+
+    public void UnlockPlayerWithAd()
+    {
+        SingeltonBase<AdsManager>.Instance.ShowRewardedAd(SingletonForScripts<RewardManager>.Instance.PlayerUnlockAd);
+    }
+
+    public void CoinsWithAd()
+    {
+        SingeltonBase<AdsManager>.Instance.ShowRewardedAd(SingletonForScripts<RewardManager>.Instance.CoinsRewardOnAd);
+    }
 }

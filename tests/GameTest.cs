@@ -31,6 +31,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        AdNetwork.rewardedAdReady = false;
         EngineLoop.Reset();
         File.Delete(PrefsPath);
     }

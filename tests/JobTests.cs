@@ -196,6 +196,7 @@ public class JobTests : GameTest
         FailLevel(2);
         Play("click btn_Retry", "wait 1.5");
         Assert.Equal(2, UserPrefs.currentLevel);
+        Assert.Equal(GameManager.GameState.GAMEPLAY, SingeltonBase<GameManager>.Instance.currentGameState);
         Assert.False(ScreenOpen("LevelFail"));
         Assert.False(Refs.isPlayerDead);
 
@@ -339,6 +340,7 @@ public class JobTests : GameTest
     [Fact]
     public void MenuButtonsGiveTheRewards()
     {
+        AdNetwork.rewardedAdReady = true;
         Play("load MenuScene", "click btn_CoinsAd");
         Assert.Equal(200, UserPrefs.totalCoins);
 
@@ -349,7 +351,7 @@ public class JobTests : GameTest
 
         Play("click btn_UnlockLevelAd", "click btn_UnlockPlayerAd");
         Assert.Equal(3, UserPrefs.unlockLevelsArrays[0]);
-        Assert.Null(Find("LockedLevelPopup"));
+        Assert.Null(Find("LockedLevelPopup(Clone)"));
         Assert.Equal(1, PlayerPrefs.GetInt("PlayerUnlocked1"));
     }
 

@@ -196,6 +196,36 @@ public class RuleTests : GameTest
         Assert.False(ScreenOpen("LevelFail"));
     }
 
+    [Theory]
+    [InlineData(false, GameManager.GameState.LEVELSKIP, "Gameplay")]
+    [InlineData(true, GameManager.GameState.MAINMENU, "MenuScene")]
+    public void SkippingTheLastLevelEndsTheEpisode(bool nextEpisodeUnlocked, GameManager.GameState state, string scene)
+    {
+        Play("pref unlockLevelsArrays[0] 24");
+        UserPrefs.episodeUnlockArray[1] = nextEpisodeUnlocked;
+        StartLevel(23);
+        Refs.RoboHealthManager(100);
+        Play("wait 2.5", "click btn_Skip", "wait 0.1");
+
+        Assert.Equal(state, SingeltonBase<GameManager>.Instance.currentGameState);
+        Assert.Equal(scene, EngineLoop.LoadedSceneName);
+        Assert.Equal(23, UserPrefs.currentLevel);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
+    public void MenuRewardsNeedCoinsOrAWatchedAd()
+    {
+        Play("load MenuScene", "click btn_UnlockLevelCoins");
+        Assert.Equal(GameManager.GameState.OUTOFCOINS, SingeltonBase<GameManager>.Instance.currentGameState);
+
+        Play("click btn_UnlockLevelAd", "click btn_UnlockPlayerAd", "click btn_CoinsAd");
+        Assert.Equal(0, UserPrefs.totalCoins);
+        Assert.Equal(1, UserPrefs.unlockLevelsArrays[0]);
+        Assert.Equal(0, PlayerPrefs.GetInt("PlayerUnlocked1"));
+        Assert.NotNull(Find("LockedLevelPopup(Clone)"));
+    }
+
     [Fact]
     public void QuitPopupCancelShowsTheBackgroundAndResumes()
     {
@@ -288,5 +318,14 @@ public class RuleTests : GameTest
         Play("stick 0 0", "wait 1");
         Assert.True(Find("TrafficCar").GetComponent<TrafficHealthManager>().health < 100);
         Assert.False(Refs._playerController.isBusy);
+    }
+
+    [Fact]
+    public void CharacterPlayerFacesAndPushesTheWayItWalks()
+    {
+        Play("pref isTutorialFinished True", "load CharacterGameplay", "stick 1 0", "wait 3");
+        AssertNear(Vector3.right, Refs.player.forward);
+        Transform tree = Find("Tree").transform;
+        Assert.True(tree.position.x > 12 && Mathf.Abs(tree.position.z) < 0.05f, "tree at " + tree.position);
     }
 }
