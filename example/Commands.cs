@@ -41,7 +41,7 @@ public class Commands
                     EngineLoop.RunFor(Number(words[1]));
                     break;
                 case "stick":
-                    Joystick().position = new Vector2(Mathf.Clamp(Number(words[1]), -1, 1), Mathf.Clamp(Number(words[2]), -1, 1));
+                    Stick(Mathf.Clamp(Number(words[1]), -1, 1), Mathf.Clamp(Number(words[2]), -1, 1));
                     break;
                 case "swipe":
                     ETCInput.SetAxis("ShootingH", Number(words[1]));
@@ -101,18 +101,23 @@ public class Commands
         UserPrefs.Save();
     }
 
-    static EasyMobileJoystick Joystick()
+    // While the car controls are shown the stick steers and drives the car; otherwise it moves the
+    // movement joystick, if one is shown.
+    static void Stick(float x, float y)
     {
+        References references = SingletonForScripts<References>.Instance;
+        if (references && references.carControlles.interactable)
+        {
+            RCC_CarControllerV3.steerInput = x;
+            RCC_CarControllerV3.throttleInput = y;
+            return;
+        }
         EasyMobileJoystick joystick = UnityEngine.Object.FindObjectsOfType<EasyMobileJoystick>().FirstOrDefault();
         if (!joystick)
         {
-            joystick = SingletonForScripts<References>.Instance ? SingletonForScripts<References>.Instance.moveMentJoyStick : null;
+            throw new MissingException("no movement control shown");
         }
-        if (!joystick)
-        {
-            throw new MissingException("no movement joystick in this scene");
-        }
-        return joystick;
+        joystick.position = new Vector2(x, y);
     }
 
     // A button can be used when it is active and no CanvasGroup above it has turned it off.

@@ -44,7 +44,7 @@ public static class Scenes
         robotController.State("Death", 2f).When("Dead", AnimatorConditionMode.If);
         robotController.State("ChangeWeapon", 0.6f, false).When("ChangeWeapon", AnimatorConditionMode.If).From("Idle", "Run")
             .Event(0.2f, "HideCurrentWeapon").Event(0.3f, "UnHideNewWeapon").Event(0.6f, "SwitchWeaponComplete");
-        robotController.State("Jump").When("OnGround", AnimatorConditionMode.IfNot).From("Idle", "Run", "ChangeWeapon");
+        robotController.State("Jump").When("OnGround", AnimatorConditionMode.IfNot).From("Idle", "Run");
         robotController.State("Land", 0.3f, false).When("OnGround", AnimatorConditionMode.If).From("Jump").Event(0.05f, "StompAttack");
         robotController.State("Run", 0.8f).When("Move", AnimatorConditionMode.Greater, 0.1f).From("Idle").Event(0.4f, "PlayFootSound").Event(0.8f, "PlayFootSound");
         robotController.State("Idle").When("Move", AnimatorConditionMode.Less, 0.1f).From("Run");
@@ -129,12 +129,12 @@ public static class Scenes
         EngineLoop.RegisterResource("uGUIMenus/LevelComplete", complete);
 
         GameObject fail = Ui("LevelFail", null);
-        Ui("Panel", fail.transform, "LevelFail");
+        Transform failPanel = Ui("Panel", fail.transform, "LevelFail").transform;
         LevelFailListener failListener = fail.AddComponent<LevelFailListener>();
-        Btn("btn_Home", fail.transform, failListener.onHomeBtnClick);
-        Btn("btn_Retry", fail.transform, failListener.onRetryBtnClick);
-        Btn("btn_Skip", fail.transform, failListener.onSkipBtnClick);
-        Btn("btn_Close", fail.transform, failListener.onCloseBtnClick);
+        Btn("btn_Home", failPanel, failListener.onHomeBtnClick);
+        Btn("btn_Retry", failPanel, failListener.onRetryBtnClick);
+        Btn("btn_Skip", failPanel, failListener.onSkipBtnClick);
+        Btn("btn_Close", failPanel, failListener.onCloseBtnClick);
         EngineLoop.RegisterResource("uGUIMenus/LevelFail", fail);
 
         GameObject pause = Ui("PausePanel", null, "LevelExit");
@@ -220,6 +220,8 @@ public static class Scenes
         Box(ai.PoliceMan, new Vector3(1, 2, 1), new Vector3(0, 1, 0));
         ai.PoliceMan.AddComponent<Animator>().runtimeAnimatorController = npcController;
         ai.PoliceMan.AddComponent<EnemyHealthManager>();
+        ai.PoliceMan.AddComponent<NavMeshAgent>();
+        ai.PoliceMan.AddComponent<EliteSoldier>();
         ai.PoliceMan.SetActive(false);
         EngineLoop.MakeAsset(car);
         return car;
@@ -330,7 +332,9 @@ public static class Scenes
         trafficCar.transform.rotation = Quaternion.Euler(0, 180, 0);
         trafficCar.AddComponent<Rigidbody>().isKinematic = true;
         Box(trafficCar, new Vector3(2, 1.5f, 4), new Vector3(0, 0.75f, 0));
-        Box(trafficCar, new Vector3(2, 1.5f, 3), new Vector3(0, 0.75f, 3.5f), true);
+        GameObject stopTrigger = Obj("StopTrigger", trafficCar.transform);
+        stopTrigger.layer = IgnoreRaycastLayer;
+        Box(stopTrigger, new Vector3(2, 1.5f, 3), new Vector3(0, 0.75f, 3.5f), true);
         trafficCar.AddComponent<MeshRenderer>();
         trafficCar.AddComponent<TrafficHealthManager>();
         foreach (float side in new[] { -1f, 1f })

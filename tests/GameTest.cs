@@ -24,6 +24,8 @@ public abstract class GameTest : IDisposable
         UserPrefs.Load();
         ETCInput.SetAxis("ShootingH", 0);
         ETCInput.SetAxis("ShootingV", 0);
+        RCC_CarControllerV3.throttleInput = 0;
+        RCC_CarControllerV3.steerInput = 0;
         UnityEngine.Random.InitState(1);
         Scenes.Register();
         commands = new Commands(log);

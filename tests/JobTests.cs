@@ -102,18 +102,23 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void CarCrashesHurtTrafficKnockPeopleAndBreakExploders()
+    public void CarDrivesIntoTrafficPeopleExplodersAndEnemies()
     {
         StartLevel(3);
         Play("press TransToCar", "wait 2");
         Vector3 car = Refs.roboCar.transform.position;
 
-        Play($"place TrafficCar {car.x} 0 {car.z + 2.5f}", $"place Human {car.x + 1} 0 {car.z}", $"place ExploderBarrel {car.x - 1} 0 {car.z}", "wait 0.2");
+        Play($"place TrafficCar {car.x} 0 {car.z + 6}", $"place Human {car.x + 0.5f} 0 {car.z + 9}", $"place ExploderBarrel {car.x - 0.5f} 0 {car.z + 9}",
+            $"place EnemyRobot(Clone) {car.x} 0 {car.z + 12}", "stick 0 1", "wait 2");
 
+        Transform driven = Refs.roboCar.transform;
+        Assert.True(driven.position.z > car.z + 15, "car at " + driven.position);
+        AssertNear(driven.position - driven.forward * 6 + Vector3.up * 2, Refs.roboCarCam.transform.position);
         Assert.Equal(50, Find("TrafficCar").GetComponent<TrafficHealthManager>().health);
         Assert.Null(Find("Human"));
         Assert.True(Find("HumanRagdoll").activeSelf);
         Assert.Null(Find("ExploderBarrel"));
+        Assert.Equal(0, Find("EnemyRobot(Clone)").GetComponent<EnemyHealthManager>().health);
     }
 
     [Fact]
@@ -314,6 +319,10 @@ public class JobTests : GameTest
         GameObject officer = Find("PoliceMan");
         Assert.True(officer.activeSelf);
         Assert.Null(officer.transform.parent);
+
+        Vector3 letOut = officer.transform.position;
+        Play("place Robot 6 0 -30", "wait 2");
+        Assert.True(Vector3.Distance(officer.transform.position, Refs.player.position) < Vector3.Distance(letOut, Refs.player.position) - 3);
     }
 
     [Fact]

@@ -194,6 +194,8 @@ public class RuleTests : GameTest
         Assert.Equal(state, SingeltonBase<GameManager>.Instance.currentGameState);
         Assert.Equal(5, UserPrefs.currentLevel);
         Assert.False(ScreenOpen("LevelFail"));
+        Play("click btn_Retry");
+        Assert.Contains("no active button btn_Retry", log.ToString());
     }
 
     [Theory]
@@ -327,5 +329,30 @@ public class RuleTests : GameTest
         AssertNear(Vector3.right, Refs.player.forward);
         Transform tree = Find("Tree").transform;
         Assert.True(tree.position.x > 12 && Mathf.Abs(tree.position.z) < 0.05f, "tree at " + tree.position);
+    }
+
+    [Fact]
+    public void StickMovesNothingWhileTheTutorialHidesTheJoystick()
+    {
+        StartLevel(1, false);
+        Play("stick 0 1", "wait 1");
+        AssertNear(new Vector3(2, 0, 0), Refs.player.position);
+        Assert.Contains("no movement control shown", log.ToString());
+    }
+
+    [Fact]
+    public void JumpDuringAWeaponSwitchLetsTheSwitchFinish()
+    {
+        StartLevel(3);
+        Play("press SwitchWeapon", "wait 0.22", "press Jump", "wait 2", "press SwitchWeapon", "wait 1");
+        Assert.True(Robot.arrWeapons[2].activeSelf);
+    }
+
+    [Fact]
+    public void StompHitsTheTrafficCarOnce()
+    {
+        StartLevel(3);
+        Play("place TrafficCar 6 0 3", "press Jump", "wait 2");
+        Assert.Equal(95, Find("TrafficCar").GetComponent<TrafficHealthManager>().health);
     }
 }

@@ -472,8 +472,8 @@ namespace UnityEngine
         {
             if (c.trigger)
             {
-                EngineSystems.Send(c.a.gameObject, message, c.b);
-                EngineSystems.Send(c.b.gameObject, message, c.a);
+                SendTrigger(c.a, message, c.b);
+                SendTrigger(c.b, message, c.a);
                 return;
             }
             Bounds x = c.a.bounds, y = c.b.bounds;
@@ -484,7 +484,18 @@ namespace UnityEngine
             EngineSystems.Send(c.b.gameObject, message, Make(c.b, c.a, point, vb - va));
         }
 
-        static Vector3 Vel(Collider c)
+        // A trigger message goes to the collider and to the Rigidbody that the collider belongs to.
+        static void SendTrigger(Collider self, string message, Collider other)
+        {
+            EngineSystems.Send(self.gameObject, message, other);
+            Rigidbody body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject)
+            {
+                EngineSystems.Send(body.gameObject, message, other);
+            }
+        }
+
+                static Vector3 Vel(Collider c)
         {
             if (c.IsDestroyed) { return Vector3.zero; }
             Rigidbody r = c.attachedRigidbody;
