@@ -9,9 +9,9 @@ public class RCC_CarControllerV3 : MonoBehaviour
     public static float steerInput;
 
     public bool canControl = true;
-    public float maxSpeed = 15;
-    public float acceleration = 10;
-    public float turnSpeed = 90;
+    const float maxSpeed = 15;
+    const float acceleration = 10;
+    const float turnSpeed = 90;
 
     float speed;
     Rigidbody rb;
@@ -39,7 +39,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
 public class RCC_Camera : MonoBehaviour
 {
     public float TPSDistance = 6;
-    public float height = 2;
+    const float height = 2;
 
     // Behind the car while it is driven; otherwise at TPSDistance on the side where the camera is.
     void LateUpdate()
