@@ -112,6 +112,8 @@ public class Commands
             RCC_CarControllerV3.throttleInput = y;
             return;
         }
+        RCC_CarControllerV3.steerInput = 0;
+        RCC_CarControllerV3.throttleInput = 0;
         EasyMobileJoystick joystick = UnityEngine.Object.FindObjectsOfType<EasyMobileJoystick>().FirstOrDefault();
         if (!joystick)
         {

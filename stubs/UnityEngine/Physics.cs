@@ -495,7 +495,7 @@ namespace UnityEngine
             }
         }
 
-                static Vector3 Vel(Collider c)
+        static Vector3 Vel(Collider c)
         {
             if (c.IsDestroyed) { return Vector3.zero; }
             Rigidbody r = c.attachedRigidbody;
