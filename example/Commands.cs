@@ -48,10 +48,10 @@ public class Commands
                     ETCInput.SetAxis("ShootingV", Number(words[2]));
                     break;
                 case "touch":
-                    EngineLoop.PressTouch(0, new Vector2(Number(words[1]), Number(words[2])));
+                    EngineLoop.PressTouch(words.Length > 3 ? (int)Number(words[3]) : 0, new Vector2(Number(words[1]), Number(words[2])));
                     break;
                 case "release":
-                    EngineLoop.ReleaseTouch(0);
+                    EngineLoop.ReleaseTouch(words.Length > 1 ? (int)Number(words[1]) : 0);
                     break;
                 case "press":
                 case "click":

@@ -128,8 +128,8 @@ public static class Scenes
         Btn("btn_Close", complete.transform, completeListener.onCloseBtnClick);
         EngineLoop.RegisterResource("uGUIMenus/LevelComplete", complete);
 
-        GameObject fail = Ui("LevelFail", null);
-        Transform failPanel = Ui("Panel", fail.transform, "LevelFail").transform;
+        GameObject fail = Ui("LevelFail", null, "LevelFail");
+        Transform failPanel = Ui("Panel", fail.transform).transform;
         LevelFailListener failListener = fail.AddComponent<LevelFailListener>();
         Btn("btn_Home", failPanel, failListener.onHomeBtnClick);
         Btn("btn_Retry", failPanel, failListener.onRetryBtnClick);
@@ -146,7 +146,7 @@ public static class Scenes
         EngineLoop.RegisterResource("uGUIMenus/PausePanel", pause);
 
         GameObject quit = Ui("QuitPopup", null, "LevelExit");
-        LevelExitListener cancel = Ui("btnCancel", quit.transform).AddComponent<LevelExitListener>();
+        LevelExitListener cancel = Ui("btn_Cancel", quit.transform).AddComponent<LevelExitListener>();
         Btn(cancel.gameObject, cancel.OnCancelClick);
         EngineLoop.RegisterResource("uGUIMenus/QuitPopup", quit);
 

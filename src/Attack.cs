@@ -9,8 +9,7 @@ public class Attack : StateMachineBehaviour
         Variables.isAttack = true;
         if (animator.transform.CompareTag("Player") )
         {
-            // PlayerController is read from the animator's own object here, not from its parent.
-            animator.transform.GetComponent<PlayerController>().isBusy = true;
+            animator.GetComponentInParent<PlayerController>().isBusy = true;
         }
     }
 
@@ -25,7 +24,7 @@ public class Attack : StateMachineBehaviour
         Variables.isAttack = false;
         if (animator.transform.CompareTag("Player"))
         {
-            animator.transform.GetComponent<PlayerController>().isBusy = false;
+            animator.GetComponentInParent<PlayerController>().isBusy = false;
         }
     }
 }

@@ -27,11 +27,15 @@ public class CameraShake : MonoBehaviour
 	void FixedUpdate()
 	{
 		// While time remains, the camera tilts at random by at most shakeAmount degrees, counting
-		// down at decreaseFactor times game time.
+		// down at decreaseFactor times game time, and levels out when the time is up.
 		if (shakeDuration > 0)
 		{
 			camTransform.localEulerAngles = (Vector3.zero) + Random.insideUnitSphere * shakeAmount;
 			shakeDuration -= Time.deltaTime * decreaseFactor;
+			if (shakeDuration <= 0)
+			{
+				camTransform.localEulerAngles = Vector3.zero;
+			}
 		}
 		else
 		{

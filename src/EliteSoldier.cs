@@ -20,8 +20,8 @@ public class EliteSoldier : MonoBehaviour
 
     void DetectPlayer()
     {
-        // Nothing happens within AttackDistance, so the run and shoot flags keep their last values
-        // and the agent keeps its last destination.
+        // Within AttackDistance the soldier stops running and shoots; the agent keeps its last
+        // destination.
         if (Vector3.Distance(transform.position, SingletonForScripts<References>.Instance.player.transform.position) > AttackDistance)
         {
             animator.SetBool("isRun", true);
@@ -32,6 +32,11 @@ public class EliteSoldier : MonoBehaviour
                 return;
 
             navmeshAgent.SetDestination(SingletonForScripts<References>.Instance.player.transform.position);
+        }
+        else
+        {
+            animator.SetBool("isRun", false);
+            animator.SetBool("shoot", true);
         }
     }
 }

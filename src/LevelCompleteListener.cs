@@ -121,12 +121,14 @@ public class LevelCompleteListener : MonoBehaviour {
 
 	public void onCloseBtnClick(){
 		if (UserPrefs.isSound) {
-            SingeltonBase<SoundManager>.Instance.UnMuteMusic();
+            SingeltonBase<SoundManager>.Instance.UnMuteSound();
 		}
 
 		manager.GetComponent<PauseResume> ().UnFreeze();
 		manager.GetComponent<PauseResume> ().resumeGame();
-        SingeltonBase<SoundManager>.Instance.UnMuteMusic();
+		if (UserPrefs.isMusic) {
+            SingeltonBase<SoundManager>.Instance.UnMuteMusic();
+		}
         Time.timeScale = 1f;
 	}
 

@@ -10,7 +10,7 @@ public class LevelExitListener : MonoBehaviour {
 
 	void Start () {
 		manager = GameObject.FindWithTag("Manager");
-		if (gameObject.name.Equals ("btnCancel")) {
+		if (gameObject.name.Equals ("btn_Cancel")) {
 			SingeltonBase<SubMenuManager>.Instance.EnableBackground ();
 		}
 		if (gameObject.name.Equals ("btn_Restart")) {
@@ -28,7 +28,7 @@ public class LevelExitListener : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sound and music come back only as the player's settings allow. The button object is
+	/// Sound and music come back only as the player's settings allow. The pause panel is
 	/// destroyed last, after the unfreeze.
 	/// </summary>
 	public void OnResumeClick() {
@@ -45,7 +45,7 @@ public class LevelExitListener : MonoBehaviour {
         manager.GetComponent<PauseResume> ().UnFreeze ();
         manager.GetComponent<PauseResume> ().resumeGame ();
 
-		Destroy (gameObject);
+		Destroy (GameObject.FindWithTag("LevelExit"));
 	}
 	void SetGameplayState()
 	{
@@ -84,7 +84,7 @@ public class LevelExitListener : MonoBehaviour {
         manager.GetComponent<PauseResume> ().UnFreeze ();
         Destroy(GameObject.FindWithTag("LevelExit"));
         Instantiate (Resources.Load("uGUIMenus/Loading"));
-        StartCoroutine (SingeltonBase<MenuManager>.Instance.LoadScene (1f));
+        SingeltonBase<MenuManager>.Instance.StartCoroutine (SingeltonBase<MenuManager>.Instance.LoadScene (1f));
         SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.GAMEPLAY);
         setMissionType ();
     }
@@ -123,12 +123,11 @@ public class LevelExitListener : MonoBehaviour {
 	public void BtnOnClick() {
 		Time.timeScale = 1f;
 		if (UserPrefs.isSound) { 
+		    SingeltonBase<SoundManager>.Instance.UnMuteSound ();
+		}
+		if (UserPrefs.isMusic) {
 		    SingeltonBase<SoundManager>.Instance.UnMuteMusic ();
 		}
-		// Both channels are unmuted here whatever the settings say. The Home branch then applies
-		// the player's sound and music settings again.
-		SingeltonBase<SoundManager>.Instance.UnMuteMusic ();
-		SingeltonBase<SoundManager>.Instance.UnMuteSound ();
         if (gameObject.name.Equals ("btn_Resume") || gameObject.name.Equals ("btn_Cancel")) {
 			SingeltonBase<SoundManager>.Instance.CarSoundHandling(true);
 			Destroy(GameObject.FindWithTag("LevelExit"));

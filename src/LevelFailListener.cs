@@ -63,7 +63,7 @@ public class LevelFailListener : MonoBehaviour {
         Instantiate(Resources.Load("uGUIMenus/Loading"));
         setMissionType();
         SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
-        StartCoroutine(SingeltonBase<MenuManager>.Instance.LoadScene(1f));
+        SingeltonBase<MenuManager>.Instance.StartCoroutine(SingeltonBase<MenuManager>.Instance.LoadScene(1f));
         Time.timeScale = 1f;
     }
 
@@ -87,8 +87,9 @@ public class LevelFailListener : MonoBehaviour {
 		if(UserPrefs.isMusic){
             SingeltonBase<SoundManager>.Instance.UnMuteMusic();
 		}	
+        manager.GetComponent<PauseResume>().UnFreeze();
         Time.timeScale = 1f;
-        Destroy(GameObject.FindWithTag("LevelComplete"));
+        Destroy(GameObject.FindWithTag("LevelFail"));
     }
 
 	/// <summary>

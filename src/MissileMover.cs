@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Exploder;
 using UnityEngine;
 
@@ -50,12 +51,16 @@ public class MissileMover : MonoBehaviour {
 
     void MissileDamageArea(Vector3 center, float radius)
     {
-        // This returns every collider in range, so an object with several colliders is handled
-        // once per collider.
+        // This returns every collider in range; an object with several colliders is handled once.
         Collider[] colliders = Physics.OverlapSphere(center, radius);
+        HashSet<GameObject> handled = new HashSet<GameObject>();
 
         foreach (var col in colliders)
         {
+            if (!handled.Add(col.gameObject))
+            {
+                continue;
+            }
             if (col.gameObject.tag == "TrafficCar")
             {
                 // Traffic cars take double damage, so 25 becomes 50.

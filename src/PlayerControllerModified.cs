@@ -331,10 +331,10 @@ public class PlayerControllerModified : MonoBehaviour
                     {
                         if (Input.GetTouch(i).phase == TouchPhase.Began)
                         {
-                            // This is a position in this frame's touch list. It is read again on
-                            // later frames to detect the release and to place the joystick under
-                            // the finger.
+                            // The finger is kept by its id, as its position in the touch list
+                            // changes when an earlier finger lifts.
                             fireTouchIndex = i;
+                            fireFingerId = Input.GetTouch(i).fingerId;
                             shootingMode = true;
                             break;
                         }
@@ -344,6 +344,13 @@ public class PlayerControllerModified : MonoBehaviour
                 //only when in shooting mode;
                 if (shootingMode)
                 {
+                    for (int i = 0; i < Input.touchCount; i++)
+                    {
+                        if (Input.GetTouch(i).fingerId == fireFingerId)
+                        {
+                            fireTouchIndex = i;
+                        }
+                    }
                     //check if input is no more valid than turn off aight
                     if (Input.GetTouch(fireTouchIndex).phase == TouchPhase.Ended || Input.GetTouch(fireTouchIndex).phase == TouchPhase.Canceled)
                     {
@@ -495,7 +502,7 @@ public class PlayerControllerModified : MonoBehaviour
             {
                 // Turns the camera by camRotateAroundSpeed degrees every physics step: 2.5 while
                 // transforming and 1 after death.
-                mainCam.transform.RotateAround(normalCam.localPosition, Vector3.up, camRotateAroundSpeed);
+                mainCam.transform.RotateAround(normalCam.position, Vector3.up, camRotateAroundSpeed);
             }
             return;
         }
@@ -1001,6 +1008,7 @@ public class PlayerControllerModified : MonoBehaviour
 
     bool lerpCamBackOnce = false;
     int fireTouchIndex = 0;
+    int fireFingerId;
 
     float _timeMoveIn = 0f;
     float _timeMoveOut = 0f;

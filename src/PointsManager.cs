@@ -102,7 +102,14 @@ public class PointsManager : MonoBehaviour
                 points_text.GetComponent<Animator>().SetTrigger("Play");
                 if (Variables.points >= Constants.LevelTargetPoints[UserPrefs.currentLevel])
                 {
-                    points_text.text = "+" + (Constants.LevelTargetPoints[UserPrefs.currentLevel] - LastPoints);
+                    if (Constants.LevelTargetPoints[UserPrefs.currentLevel] - LastPoints <= 0)
+                    {
+                        points_text.text = "+" + LastPoints;
+                    }
+                    else
+                    {
+                        points_text.text = "+" + (Constants.LevelTargetPoints[UserPrefs.currentLevel] - LastPoints);
+                    }
                 }
                 else
                 {

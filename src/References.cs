@@ -543,11 +543,11 @@ public class References : SingletonForScripts<References>
     IEnumerator DestroyCar(Collider col)
     {
         yield return new WaitForSeconds(4);
-        GameObject effect = Instantiate(Resources.Load("Effects/Explosion"), col.transform.position, Quaternion.identity) as GameObject;
         if (!col)
         {
-            StopCoroutine("DestroyCar");
+            yield break;
         }
+        GameObject effect = Instantiate(Resources.Load("Effects/Explosion"), col.transform.position, Quaternion.identity) as GameObject;
         for (int i = 0; i < col.gameObject.transform.childCount; i++)
         {
 
@@ -563,10 +563,11 @@ public class References : SingletonForScripts<References>
             }
         }
         yield return new WaitForSeconds(4);
-        if (col)
+        if (!col)
         {
-            col.enabled = false;
+            yield break;
         }
+        col.enabled = false;
         for (int i = 0; i < col.gameObject.transform.childCount; i++)
         {
             if (col.transform.GetChild(i).gameObject.GetComponent<BoxCollider>())

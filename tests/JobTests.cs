@@ -197,6 +197,7 @@ public class JobTests : GameTest
         FailLevel(2);
         Play("click btn_Close");
         Assert.Equal(1, Time.timeScale);
+        Assert.False(ScreenOpen("LevelFail"));
 
         FailLevel(2);
         Play("click btn_Retry", "wait 1.5");
@@ -236,6 +237,17 @@ public class JobTests : GameTest
         Play("click pause", "click btn_Home");
         Assert.Equal("MenuScene", EngineLoop.LoadedSceneName);
         Assert.Equal(GameManager.GameState.MAINMENU, SingeltonBase<GameManager>.Instance.currentGameState);
+
+        StartLevel(3);
+        Play("click pause");
+        Find("btn_Resume").GetComponent<LevelExitListener>().OnResumeClick();
+        Play("wait 0.1");
+        Assert.False(ScreenOpen("LevelExit"));
+
+        Play("stick 0 1", "wait 1", "stick 0 0", "click pause");
+        Find("btn_Restart").GetComponent<LevelExitListener>().OnRestartClick();
+        Play("wait 1.5");
+        AssertNear(new Vector3(6, 0, 0), Refs.player.position);
     }
 
     static TutorialManager.TutorialState Step => Refs._tutorialManager.currentTutorialState;
@@ -323,6 +335,10 @@ public class JobTests : GameTest
         Vector3 letOut = officer.transform.position;
         Play("place Robot 6 0 -30", "wait 2");
         Assert.True(Vector3.Distance(officer.transform.position, Refs.player.position) < Vector3.Distance(letOut, Refs.player.position) - 3);
+
+        Play("place Robot " + officer.transform.position.x + " 0 " + (officer.transform.position.z - 5), "wait 0.1");
+        Assert.True(officer.GetComponent<Animator>().GetBool("shoot"));
+        Assert.False(officer.GetComponent<Animator>().GetBool("isRun"));
     }
 
     [Fact]
@@ -392,7 +408,8 @@ public class JobTests : GameTest
         Assert.True(newSources[0].mute && sounds.effectSource.mute);
 
         Play("click pause", "pref isSound True", "click btn_Resume");
-        Assert.False(newSources[0].mute || sounds.effectSource.mute || newSources[1].mute);
+        Assert.False(newSources[0].mute || sounds.effectSource.mute);
+        Assert.True(newSources[1].mute);
 
         Play("click pause", "click btn_Home");
         Assert.Equal("mainMenuMusic", newSources[1].clip.name);

@@ -236,7 +236,7 @@ public class RuleTests : GameTest
         Assert.True(Find("Background").activeSelf);
         Assert.Equal(0, Time.timeScale);
 
-        Play("click btnCancel");
+        Play("click btn_Cancel");
         Assert.Equal(1, Time.timeScale);
         Assert.False(ScreenOpen("LevelExit"));
         Assert.False(Refs.isGamePaused);
@@ -251,6 +251,18 @@ public class RuleTests : GameTest
         StartLevel(3);
         Play($"touch {x} {y}", "wait 0.1");
         Assert.Equal(shooting, Robot.shootingMode);
+    }
+
+    [Fact]
+    public void ShootingFollowsItsFingerWhenAnEarlierFingerLifts()
+    {
+        StartLevel(3);
+        Play("touch 100 100 0", "touch 1700 200 1", "wait 0.1", "release 0", "wait 0.1", "touch 1750 250 1", "wait 0.1");
+        Assert.True(Robot.shootingMode);
+        Assert.Equal(new Vector3(1750, 250, 0), Refs.shootingJoystick.transform.position);
+
+        Play("release 1", "wait 0.1");
+        Assert.False(Robot.shootingMode);
     }
 
     [Fact]
@@ -319,6 +331,12 @@ public class RuleTests : GameTest
 
         Play("stick 0 0", "wait 1");
         Assert.True(Find("TrafficCar").GetComponent<TrafficHealthManager>().health < 100);
+        Assert.False(Refs._playerController.isBusy);
+
+        Animator model = Find("MonkeyModel").GetComponent<Animator>();
+        new Attack().OnStateEnter(model, default, 0);
+        Assert.True(Refs._playerController.isBusy);
+        new Attack().OnStateExit(model, default, 0);
         Assert.False(Refs._playerController.isBusy);
     }
 

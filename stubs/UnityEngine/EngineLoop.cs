@@ -273,7 +273,7 @@ namespace UnityEngine
                 if (h.fresh) { ph = TouchPhase.Began; h.fresh = false; }
                 else if (h.released) { ph = TouchPhase.Ended; h.gone = true; }
                 else ph = h.pos != h.shown ? TouchPhase.Moved : TouchPhase.Stationary;
-                list.Add(new Touch { position = h.pos, phase = ph });
+                list.Add(new Touch { position = h.pos, phase = ph, fingerId = h.id });
                 h.shown = h.pos;
             }
             Input.current = list.ToArray();

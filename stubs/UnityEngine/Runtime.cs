@@ -19,6 +19,7 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
+        public int fingerId { get; set; }
     }
 
     public static class Time
