@@ -158,9 +158,8 @@ public class BackToRobo : MonoBehaviour {
             MonoBehaviour[] mbs = collision.gameObject.GetComponents<MonoBehaviour>();
             foreach (var mb in mbs)
             {
-                if (mb is IEnemyGeneralStats)
+                if (mb is IEnemyGeneralStats enemy)
                 {
-                    IEnemyGeneralStats enemy = (IEnemyGeneralStats)mb;
                     enemy.HitByCar(collision.relativeVelocity.magnitude);
                 }
             }

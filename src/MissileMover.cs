@@ -83,9 +83,8 @@ public class MissileMover : MonoBehaviour {
                 MonoBehaviour[] mbs = col.gameObject.GetComponents<MonoBehaviour>();
                 foreach (var mb in mbs)
                 {
-                    if (mb is IEnemyGeneralStats)
+                    if (mb is IEnemyGeneralStats enemy)
                     {
-                        IEnemyGeneralStats enemy = (IEnemyGeneralStats)mb;
                         enemy.GotHit(damage);
                     }
                 }

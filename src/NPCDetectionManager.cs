@@ -53,9 +53,9 @@ public class NPCDetectionManager : MonoBehaviour
         {
             foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
             {
-                if (mb is IEnemyGeneralStats)
+                if (mb is IEnemyGeneralStats enemy)
                 {
-                    ((IEnemyGeneralStats)mb).GotHit(damage);
+                    enemy.GotHit(damage);
                 }
             }
         }

@@ -218,10 +218,9 @@ public class PlayerControllerModified : MonoBehaviour
                 MonoBehaviour[] mbs = collider.gameObject.GetComponents<MonoBehaviour>();
                 foreach (MonoBehaviour mb in mbs)
                 {
-                    if (mb is IEnemyGeneralStats)
+                    if (mb is IEnemyGeneralStats enemy)
                     {
-                        IEnemyGeneralStats egg = (IEnemyGeneralStats)mb;
-                        egg.GotHit(5);
+                        enemy.GotHit(5);
                     }
                 }
             }
@@ -722,10 +721,9 @@ public class PlayerControllerModified : MonoBehaviour
                                 MonoBehaviour[] mbs = weaponHit.collider.gameObject.GetComponents<MonoBehaviour>();
                                 foreach (MonoBehaviour mb in mbs)
                                 {
-                                    if (mb is IEnemyGeneralStats)
+                                    if (mb is IEnemyGeneralStats enemy)
                                     {
-                                        IEnemyGeneralStats egg = (IEnemyGeneralStats)mb;
-                                        egg.GotHit(ws.weaponDamage);
+                                        enemy.GotHit(ws.weaponDamage);
                                     }
                                 }
                             }
@@ -784,10 +782,9 @@ public class PlayerControllerModified : MonoBehaviour
                                 MonoBehaviour[] mbs = weaponHit.collider.gameObject.GetComponents<MonoBehaviour>();
                                 foreach (MonoBehaviour mb in mbs)
                                 {
-                                    if (mb is IEnemyGeneralStats)
+                                    if (mb is IEnemyGeneralStats enemy)
                                     {
-                                        IEnemyGeneralStats egg = (IEnemyGeneralStats)mb;
-                                        egg.GotHit(ws.weaponDamage);
+                                        enemy.GotHit(ws.weaponDamage);
                                     }
                                 }
                             }
