@@ -14,7 +14,7 @@ public class CameraShake : MonoBehaviour
 	{
 		if (camTransform == null)
 		{
-			camTransform = GetComponent(typeof(Transform)) as Transform;
+			camTransform = transform;
 		}
 	}
 

@@ -826,7 +826,7 @@ public class PlayerControllerModified : MonoBehaviour
                         // Every missile shot creates a new instance at the muzzle. Its damage,
                         // speed and lifetime are taken from WeaponStats, and it gets the shared
                         // exploder.
-                        GameObject go = (GameObject)Instantiate(ws.weaponBullets, ws.bulletSpawnPoint.position, ws.bulletSpawnPoint.rotation);
+                        GameObject go = Instantiate(ws.weaponBullets, ws.bulletSpawnPoint.position, ws.bulletSpawnPoint.rotation);
 
                         go.GetComponent<MissileMover>().LaunchMissile(ws.weaponDamage, 1, ws.weaponBulletSpeed, ws.weaponBulletLifeTime, exploder);
 
@@ -929,7 +929,7 @@ public class PlayerControllerModified : MonoBehaviour
         // gives a bone z of -15, pitch 24.702 gives -39.702 and pitch -24.702 gives 9.702.
         float newZRotationValue = zRotationValue + 15f;
 
-        rotationalBone.localEulerAngles = new Vector3(rotationalBone.localEulerAngles.x, rotationalBone.localEulerAngles.y, newZRotationValue * -1);
+        rotationalBone.localEulerAngles = new Vector3(rotationalBone.localEulerAngles.x, rotationalBone.localEulerAngles.y, -newZRotationValue);
 
         shootingCamPivot.localEulerAngles = new Vector3(zRotationValue, 0, 0);
     }
@@ -1140,7 +1140,7 @@ public class PlayerControllerModified : MonoBehaviour
         // Only values above 180 are shifted, and only once. 270 becomes -90, 540 becomes 180, and
         // negative input is returned unchanged.
         if (angle > 180)
-            return angle -= 360;
+            return angle - 360;
         else return angle;
     }
 

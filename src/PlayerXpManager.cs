@@ -57,14 +57,14 @@ public class PlayerXpManager : SingeltonBase<PlayerXpManager>
             currentXp = targetXp;
             
             SingletonForScripts<References>.Instance.txtCurrentXp.text = targetXp.ToString();
-            SingletonForScripts<References>.Instance.playerXpPoints.GetComponent<Image>().fillAmount = (currentXp * 1.0f) / (targetXp * 1.0f);
+            SingletonForScripts<References>.Instance.playerXpPoints.GetComponent<Image>().fillAmount = currentXp / targetXp;
             // Invoked by method name, so renaming LevelComplete breaks this silently.
             Invoke("LevelComplete", 2f);
         }
         else
         {
             SingletonForScripts<References>.Instance.txtCurrentXp.text = currentXp.ToString();
-            SingletonForScripts<References>.Instance.playerXpPoints.GetComponent<Image>().fillAmount = (currentXp * 1.0f) / (targetXp * 1.0f);
+            SingletonForScripts<References>.Instance.playerXpPoints.GetComponent<Image>().fillAmount = currentXp / targetXp;
         }
     }
 

@@ -666,7 +666,7 @@ public class References : SingletonForScripts<References>
 
 
         // Fill is the health fraction, e.g. 75 of 100 gives 0.75.
-        playerHealthBar.GetComponent<Image>().fillAmount = (playerCurrentHealth * 1) / playerTotalHealth;
+        playerHealthBar.GetComponent<Image>().fillAmount = playerCurrentHealth / playerTotalHealth;
         if (playerCurrentHealth <= 0)
         {
 
