@@ -851,7 +851,6 @@ public class PlayerControllerModified : MonoBehaviour
         {
             case Weapons.MachineGun:
                 {
-                    WeaponStats ws = arrWeapons[0].GetComponent<WeaponStats>();
                     myAnimator.SetBool("bazokaAim", true);
 
                 }
@@ -898,7 +897,6 @@ public class PlayerControllerModified : MonoBehaviour
 
             case Weapons.LaserGun:
                 {
-                    WeaponStats ws = arrWeapons[1].GetComponent<WeaponStats>();
                     myAnimator.SetBool("bazokaAim", false);
 
                 }
@@ -906,7 +904,6 @@ public class PlayerControllerModified : MonoBehaviour
 
             case Weapons.MisileLauncher:
                 {
-                    WeaponStats ws = arrWeapons[2].GetComponent<WeaponStats>();
                     myAnimator.SetBool("bazokaAim", false);
                 }
                 break;
