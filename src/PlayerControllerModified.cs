@@ -88,7 +88,7 @@ public class PlayerControllerModified : MonoBehaviour
     Camera mainCam;
 
     //this is for the  camera shake component 
-    CameraShake ck;
+    CameraShake cameraShake;
 
     RaycastHit weaponHit;
     RaycastHit cameraHit;
@@ -129,7 +129,7 @@ public class PlayerControllerModified : MonoBehaviour
         shootingJoystickIntialPosition = shootingJoystick.transform.position;
         myAnimator = GetComponent<Animator>();
         mainCam = sf.GetComponent<Camera>();
-        ck = sf.GetComponent<CameraShake>();
+        cameraShake = sf.GetComponent<CameraShake>();
         tpu = GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>();
         tpc = GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>();
         rb = GetComponent<Rigidbody>();
@@ -668,7 +668,7 @@ public class PlayerControllerModified : MonoBehaviour
 
                     }
 
-                    ck.SetShake(0.2f, 0.3f);
+                    cameraShake.SetShake(0.2f, 0.3f);
 
                     // Raytrace View Angle, Fire the projectile aggorign to that rotation 
                     if (Physics.Raycast(mainCam.transform.position, mainCam.transform.forward, out cameraHit, ws.weaponRange, aimLayerMask))
@@ -794,7 +794,7 @@ public class PlayerControllerModified : MonoBehaviour
                         ws.weaponBullets.SetActive(true);
                         StartCoroutine(StopLaser(ws));
 
-                        ck.SetShake(0.2f, 0.3f);
+                        cameraShake.SetShake(0.2f, 0.3f);
                     }
                 }
                 break;
@@ -830,7 +830,7 @@ public class PlayerControllerModified : MonoBehaviour
 
                         go.GetComponent<MissileMover>().LaunchMissile(ws.weaponDamage, 1, ws.weaponBulletSpeed, ws.weaponBulletLifeTime, exploder);
 
-                        ck.SetShake(0.5f, 1f);
+                        cameraShake.SetShake(0.5f, 1f);
                     }
                 }
                 break;
@@ -1042,7 +1042,7 @@ public class PlayerControllerModified : MonoBehaviour
 
             // The local rotation is only zeroed when no shake is running, so the CameraShake
             // offsets are not overwritten.
-            if (ck.shakeDuration == 0)
+            if (cameraShake.shakeDuration == 0)
             {
                 sf.transform.localEulerAngles = Vector3.zero;
             }
@@ -1068,7 +1068,7 @@ public class PlayerControllerModified : MonoBehaviour
             if (resetDampingOnce)
             {
                 resetDampingOnce = false;
-                ck.shakeDuration = 0;
+                cameraShake.shakeDuration = 0;
                 sf.transform.localEulerAngles = Vector3.zero;
                 // The camera stays parented to the shooting rig for 0.1 s. After that
                 // ResetRotationDamping hands it back to the follow script and turns clipping back
@@ -1076,7 +1076,7 @@ public class PlayerControllerModified : MonoBehaviour
                 Invoke("ResetRotationDamping", 0.1f);
             }
 
-            ck.shakeDuration = 0;
+            cameraShake.shakeDuration = 0;
             getCamLocalPosOnce = true;
 
             // Outside shooting mode a horizontal swipe orbits the camera, and a vertical swipe
@@ -1144,22 +1144,22 @@ public class PlayerControllerModified : MonoBehaviour
     //Called when the robot has finished transforming into the car
     public void RoboToCar()
     {
-        Transform cayObject = SingletonForScripts<References>.Instance.roboCar.transform;
+        Transform carObject = SingletonForScripts<References>.Instance.roboCar.transform;
 
         // The car is placed 0.5 units above the robot and given the robot's rotation.
-        cayObject.position = transform.position + new Vector3(0, 0.5f, 0);
-        cayObject.rotation = transform.rotation;
-        cayObject.gameObject.SetActive(true);
-        cayObject.GetComponent<RCC_CarControllerV3>().canControl = true;
+        carObject.position = transform.position + new Vector3(0, 0.5f, 0);
+        carObject.rotation = transform.rotation;
+        carObject.gameObject.SetActive(true);
+        carObject.GetComponent<RCC_CarControllerV3>().canControl = true;
 
-        Transform c = SingletonForScripts<References>.Instance.roboCarCam.transform;
+        Transform carCam = SingletonForScripts<References>.Instance.roboCarCam.transform;
 
         // The car camera takes over the exact pose of the robot camera, so the switch causes no
         // jump in view.
-        c.position = mainCam.transform.position;
-        c.rotation = mainCam.transform.rotation;
+        carCam.position = mainCam.transform.position;
+        carCam.rotation = mainCam.transform.rotation;
         mainCam.gameObject.SetActive(false);
-        c.gameObject.SetActive(true);
+        carCam.gameObject.SetActive(true);
         SingletonForScripts<References>.Instance.ShowCarControlles();
 
         mainChar.SetActive(true);

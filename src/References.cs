@@ -523,9 +523,9 @@ public class References : SingletonForScripts<References>
     /// </summary>
     void ResetColliderValues(Collider collide)
     {
-        BoxCollider handBox = collide.gameObject.AddComponent<BoxCollider>();
-        Vector3 newSize = handBox.size;
-        Vector3 newCenter = handBox.center;
+        BoxCollider fittedBox = collide.gameObject.AddComponent<BoxCollider>();
+        Vector3 newSize = fittedBox.size;
+        Vector3 newCenter = fittedBox.center;
         if (collide.GetType() == typeof(BoxCollider))
         {
             BoxCollider bCol = (BoxCollider)collide;
@@ -533,7 +533,7 @@ public class References : SingletonForScripts<References>
             bCol.size = newSize;
         }
 
-        Destroy(handBox);
+        Destroy(fittedBox);
 
 
 
