@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One short test a job, played as a person plays it.
+/// Each thing the game does, in one short test played as a person plays it.
 /// </summary>
 public class JobTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules and branches that the jobs rest on.
+/// The rules and branches that the game's features rest on.
 /// </summary>
 public class RuleTests : GameTest
 {
